@@ -1,0 +1,17 @@
+namespace DalviVia.CE.App.Core.Globalization
+{
+    using System;
+
+    public class StandartDateTimeFormatter : IDateTimeFormatter
+    {
+        public string Format(DateTime dateTime)
+        {
+            return dateTime.ToString("MM/dd/yy HH:mm:ss");
+        }
+    }
+
+    public static class DateTimeFormatters
+    {
+        public static readonly IDateTimeFormatter Standart = new StandartDateTimeFormatter();
+    }
+}

@@ -1,0 +1,42 @@
+namespace DalviVia.CE.App.Core
+{
+    using System;
+    using DalviVia.CE.App.Data;
+
+    /// <summary>
+    /// Visit history is kept by scan. Client contacts are keyed by card number plus jurisdiction
+    /// code.
+    /// </summary>
+    public interface ICardRepository
+    {
+        void Add(ICard card);
+
+        LisencesDataSet.HistoryDataTable GetAll();
+
+        LisencesDataSet.HistoryDataTable Get(DateTime from, DateTime to);
+
+        void Clear();
+
+        void ClearBefore(DateTime to);
+
+        LisencesDataSet.HistoryDataTable Get(string cardID, DateTime from, DateTime to);
+
+        LisencesDataSet.HistoryDataTable GetLast(string cardID, DateTime from, DateTime to);
+        LisencesDataSet.HistoryDataTable GetLast(string cardID);
+
+        LisencesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code);
+
+        void UpdateClientContact(string Number, string Code, string Phone, string Email);
+
+        void UpdateClientLastVisitDate(string Number, string Code, System.DateTime Date);
+
+        void InsertNewClientInfo(string Number, string Code, System.DateTime Date);
+
+        void Update(ICard card);
+
+        int Count();
+
+        int Count(string cardId);
+
+    }
+}

@@ -1,0 +1,300 @@
+namespace DalviVia.CE.App.Core.Providers
+{
+    using System;
+    using System.Collections.Generic;
+    using DalviVia.CE.App.Data;
+    using DalviVia.CE.Scanner;
+    using System.Linq;
+
+    /// <summary>
+    /// Keeps the latest scan, a browse list of at most 50 recent scans, and running counters, on
+    /// top of a single scanner.
+    /// </summary>
+    internal sealed class ScanProvider : IScanProvider
+    {
+        private const string parserID = "24EF4CCF3115";
+        private readonly IScanner scanner;
+        private readonly Statistics stat;
+        private CardScan scan;
+        private readonly List<CardScan> scans;
+
+        public ScanProvider(IScanner scanner)
+        {
+            this.HideScanInfo = false;
+            this.scanner = scanner;
+            this.stat = new Statistics();
+            this.scans = new List<CardScan>();
+        }
+
+        public Settings Settings
+        {
+            get { return Settings.Instance; }
+        }
+
+        /// <summary>
+        /// True only while hiding is enabled in settings and a hide was requested, so turning the
+        /// setting off shows the scan again without clearing the flag.
+        /// </summary>
+        private bool HideScanInfo
+        {
+            get { return Settings.Instance.HideScansEnabled && this.hideScanInfo; }
+            set { this.hideScanInfo = value; }
+        }
+        bool hideScanInfo;
+        const string abc = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+        private bool IsAgeOK(int age)
+        {
+            return age >= this.Settings.ValidAge;
+        }
+
+        private bool IsAgeOK(ICard card, DateTime refTime)
+        {
+            int age = GetAge(card, refTime);
+            return IsAgeOK(age);
+        }
+
+        /// <summary>
+        /// Full years at refTime, or -1 with no card or no birth date. Born 2000-06-15 and checked
+        /// on 2024-06-14 gives 24 - 1 = 23.
+        /// </summary>
+        private int GetAge(ICard card, DateTime refTime)
+        {
+            if (card == null || card.BirthDate == null)
+            {
+                return -1;
+            }
+
+            DateTime birthDate = card.BirthDate.Value;
+            int ageFactor = refTime.Year - birthDate.Year;
+            // The birthday has not yet come this year, so one year is taken off.
+            if (birthDate.AddYears(ageFactor) > refTime)
+            {
+                ageFactor = ageFactor - 1;
+            }
+
+            return ageFactor;
+        }
+
+        public bool IsVirtualMode
+        {
+            get { return this.scanner.IsVirtual; }
+        }
+
+        /// <summary>
+        /// Returns false when nothing is waiting. Every counted read adds one scan and makes it
+        /// current. Any failure is wrapped in ScanProviderException.
+        /// </summary>
+        public bool Read()
+        {
+            try
+            {
+                if (this.scanner.BytesToRead <= 0)
+                {
+                    return false;
+                }
+
+                stat.TotalCounts++;
+                var physText = this.scanner.ReadExisting();
+                var idParsed = AG.CommonParser.Parse(physText);
+                var logicCard = idParsed.GetIdentityCardPresenter();
+                Card card = null;
+                // The parser did not recognise the text, so the raw text is trimmed and reduced to
+                // a short ID that is looked up among members.
+                if (logicCard == null)
+                {
+                    var scanT1 = physText.Trim();
+                    // For 17 characters the ID is the 8 characters starting at index 5.
+                    if (scanT1.Length == 17)
+                        scanT1 = scanT1.Substring(5, 8);
+                    else if (scanT1.Length == 16){
+                        int offset = -1;
+                        try
+                        {
+                           offset = int.Parse(scanT1.Substring(7,2),System.Globalization.NumberStyles.Integer );
+                        }
+                        catch { }
+                        if (offset > 0 && offset < 26)
+                        {
+                            scanT1 = abc[offset-1] + scanT1.Substring(9, 7);
+                        }
+                    }
+                    // From here on the stored scan text is the reduced ID, not the raw input.
+                    physText = scanT1;
+                    var sameLeise = Database.MembersAdapter.GetDataByDLID(scanT1);
+                    // When there is no member match the name stays empty. Otherwise the first
+                    // match supplies the ID and full name.
+                    if (sameLeise.Count<1)
+                    {
+                        card = new Card(scanT1, "");
+                    }
+                    else
+                    {
+                        card = new Card(sameLeise[0].DLID, sameLeise[0].FullName);
+                    }
+                    
+                }
+                else
+                {
+                    card = new Card(logicCard);
+                }
+                scan = new CardScan(card, DateTime.Now, physText);
+                // Drops the oldest scan so the list holds no more than 50.
+                if (scans.Count >= 50)
+                {
+                    this.scans.RemoveAt(0);
+                }
+
+                this.scans.Add(scan);                
+                // Age counters change only for valid scans, and only when age checking is enabled.
+                if (scan.IsValid && this.Settings.CanVerifyAge)
+                {
+                    if (IsAgeOK(scan.Card, scan.TimeStamp))
+                    {
+                        stat.OKAgeCounts++;
+                    }
+                    else
+                    {
+                        stat.FailAgeCounts++;
+                    }
+                }
+
+                // A new read always shows the scan, even after HideScan.
+                this.HideScanInfo = false;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                throw new ScanProviderException("Read operation failed", ex);
+            }
+        }
+
+        /// <summary>
+        /// Also true when there is no scan yet.
+        /// </summary>
+        public bool IsFirst
+        {
+            get
+            {
+                if (this.scan == null)
+                {
+                    return true;
+                }
+
+                return !HideScanInfo && scans.IndexOf(this.scan) == 0;
+            }
+        }
+
+        public bool IsLast
+        {
+            get
+            {
+                if (scan == null)
+                    return true;
+                var max = scans.Count - 1;
+                // With hiding enabled, the hidden state is the position past the last scan.
+                if (!Settings.HideScansEnabled)
+                    return scans.IndexOf(this.scan) == max;
+                else
+                    return HideScanInfo;
+            }
+        }
+
+        public void HideScan()
+        {
+            HideScanInfo = true;           
+        }
+
+        public IScan Current
+        {
+            get { return HideScanInfo ? null : this.scan; }
+        }
+
+        /// <summary>
+        /// From the hidden state this steps back to the newest scan, using index Count - 1.
+        /// </summary>
+        public bool MovePrev()
+        {
+            if (this.scan == null)
+            {
+                return false;
+            }
+
+            var index = HideScanInfo ? this.scans.Count : this.scans.IndexOf(this.scan);
+            if (index > 0)
+            {
+                this.scan = this.scans[index - 1];
+                HideScanInfo = false;
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Stepping past the last scan enters the hidden state rather than failing. A second call
+        /// then returns false.
+        /// </summary>
+        public bool MoveNext()
+        {
+            if (this.scan == null)
+            {
+                return false;
+            }
+
+            if (HideScanInfo)
+            {
+                return false;
+            }
+
+            int idx = this.scans.IndexOf(this.scan);
+            int max = this.scans.Count - 1;
+
+            if (idx == max)
+            {
+                HideScanInfo = true;
+                return true;
+            }            
+
+            if (idx > max)
+            {
+                return false;
+            }
+
+            HideScanInfo = false;
+            this.scan = this.scans[idx + 1];
+
+            return true;
+        }
+
+        /// <summary>
+        /// Clears only the browse list. The statistics keep counting.
+        /// </summary>
+        public void Reset()
+        {
+            this.scans.Clear();
+            this.scan = null;
+        }
+
+        public IStatistics Statistics
+        {
+            get { return this.stat; }
+        }
+
+        /// <summary>
+        /// Failures while freeing the scanner are rethrown as ScanProviderException.
+        /// </summary>
+        public void Close()
+        {
+            try
+            {
+                this.scanner.Close();
+                this.scan = null;
+                this.scans.Clear();
+            }
+            catch (Exception ex)
+            {
+                throw new ScanProviderException("Cannot free resources", ex);
+            }
+        }
+    }
+}

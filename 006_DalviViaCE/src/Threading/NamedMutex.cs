@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.InteropServices;
+using DalviVia.CE.Win32.Interop;
+
+namespace DalviVia.CE.Threading
+{
+    public sealed class NamedMutex : IDisposable
+    {
+        private readonly IntPtr _mutexHandle;
+        private bool disposed;
+        private const long ErrorAlreadyExists = 183;
+
+
+        /// <summary>
+        /// The initiallyOwned argument is ignored; the mutex is always requested with ownership.
+        /// </summary>
+        public NamedMutex(bool initiallyOwned, string name, out bool createdNew)
+        {
+            _mutexHandle = CoreDllWrapper.CreateMutex(IntPtr.Zero, true, name);
+            // Must be read immediately after CreateMutex, before any other call can overwrite the
+            // last error.
+            var er = Marshal.GetLastWin32Error();
+            // createdNew is false only when the error is 183; any other error still counts as new.
+            createdNew = er != ErrorAlreadyExists;
+        }
+
+        /// <summary>
+        /// Releases the mutex once; later calls do nothing.
+        /// </summary>
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                CoreDllWrapper.ReleaseMutex(_mutexHandle);
+                disposed = true;
+            }
+        }
+    }
+}
