@@ -1,4 +1,5 @@
 using System;
+using DalviVia.CE.App.Data;
 
 
 [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -1,0 +1,106 @@
+// Stand-in for Sync Services for ADO.NET (Microsoft.Synchronization*), a sync framework and its
+// server that cannot be had here: the types and members that the program names, nothing more.
+// Synchronize refuses, as there is no sync service; the program keeps its sync button hidden.
+using System;
+using System.Collections.ObjectModel;
+
+namespace Microsoft.Synchronization
+{
+    public class SyncGroup
+    {
+        public SyncGroup(string groupName)
+        {
+            GroupName = groupName;
+        }
+
+        public string GroupName { get; private set; }
+    }
+
+    public class SyncTable
+    {
+        public string TableName { get; set; }
+
+        public Data.TableCreationOption CreationOption { get; set; }
+
+        public SyncGroup SyncGroup { get; set; }
+    }
+
+    public class SyncConfiguration
+    {
+        public SyncConfiguration()
+        {
+            SyncTables = new Collection<SyncTable>();
+        }
+
+        public Collection<SyncTable> SyncTables { get; private set; }
+    }
+
+    public class SyncStatistics
+    {
+    }
+
+    public class SessionProgressEventArgs : EventArgs
+    {
+    }
+
+    public class SyncAgent : IDisposable
+    {
+        public SyncAgent()
+        {
+            Configuration = new SyncConfiguration();
+        }
+
+        public SyncConfiguration Configuration { get; private set; }
+
+        public object LocalProvider { get; set; }
+
+        public object RemoteProvider { get; set; }
+
+        public event EventHandler<SessionProgressEventArgs> SessionProgress;
+
+        public SyncStatistics Synchronize()
+        {
+            throw new NotSupportedException("There is no synchronization service.");
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
+
+namespace Microsoft.Synchronization.Data
+{
+    public enum TableCreationOption
+    {
+        UploadExistingOrCreateNewTable
+    }
+
+    public class ServerSyncProviderProxy
+    {
+        public ServerSyncProviderProxy(object serviceProxy)
+        {
+            ServiceProxy = serviceProxy;
+        }
+
+        public object ServiceProxy { get; private set; }
+    }
+
+    public class SyncContext { }
+
+    public class SyncGroupMetadata { }
+
+    public class SyncSession { }
+
+    public class SyncSchema { }
+
+    public class SyncServerInfo { }
+}
+
+namespace Microsoft.Synchronization.Data.SqlServerCe
+{
+    public class SqlCeClientSyncProvider
+    {
+        public string ConnectionString { get; set; }
+    }
+}
