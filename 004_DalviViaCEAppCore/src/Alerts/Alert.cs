@@ -2,6 +2,9 @@ namespace DalviVia.CE.App.Core.Alerts
 {
     using System;
 
+    /// <summary>
+    /// One VIP or banned entry. A null ID means it has not been saved yet.
+    /// </summary>
     public sealed class Alert
     {
         public long? ID { get; set; }
@@ -11,5 +14,7 @@ namespace DalviVia.CE.App.Core.Alerts
         public string LastName { get; set; }
 
         public AlertType Type { get; set; }
+
+        public string Details { get; set; }
     }
 }
