@@ -8,9 +8,9 @@ namespace VeriScanCE.App
         [MTAThread]
         static void Main()
         {
-            // MTA thread; the shared application class runs everything.
+            // MTA thread; the shared application class runs everything, with this product's features.
             var application = new DalviVia.CE.App.Application();
-            application.Run();
+            application.Run(new Configuration());
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Microsoft.WindowsCE.Forms
         public MessageWindow()
         {
             _receiver = new Receiver(this);
-            _receiver.CreateHandle(new System.Windows.Forms.CreateParams());
+            _receiver.CreateHandle(new System.Windows.Forms.CreateParams { Caption = string.Empty });
         }
 
         public IntPtr Hwnd

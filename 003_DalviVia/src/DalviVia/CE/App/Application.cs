@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using DalviVia.CE.App.Core;
 using DalviVia.CE.App.Core.Alerts;
+using DalviVia.CE.App.Core.Providers;
+using Factory = DalviVia.CE.App.Core.Factory;
 using DalviVia.CE.App.Data;
 using DalviVia.CE.Camera;
 using DalviVia.CE.Windows;
@@ -91,7 +93,7 @@ namespace DalviVia.CE.App
 
 		private sealed class HotKeyMessageWindow : MessageWindow
 		{
-			protected override void WndProc(ref Message msg)
+			protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message msg)
 			{
 				switch(msg.Msg)
 				{
@@ -267,6 +269,8 @@ namespace DalviVia.CE.App
 			}
 
 			CheckDirectoryStructure();
+
+			new UpdateDatabaseDialog().DoUpdate();
 
 			var windowManager = base.WindowManager;
 			if(windowManager != null)

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using DalviVia.CE.Drawing;
 using DalviVia.CE.Windows;
 using DalviVia.CE.Windows.Controls;
-using DalviVia.CE.Windows.Controls.Helper;
 using DalviVia.CE.Windows.IoC;
 using DalviVia.CE.Windows.Forms;
-using DalviVia.CE.Diagnostic;
 using DalviVia.CE.App.Properties;
 using DalviVia.CE.Net;
 

@@ -17,7 +17,7 @@ namespace DalviVia.CE.App.LicenseManager
 
         RegistryKey OpenKey()
         {
-            return Registry.CurrentUser.OpenSubKey(Application.GetRegistryProductPath(), true);
+            return Registry.CurrentUser.OpenSubKey(Data.Application.GetRegistryProductPath(), true);
         }
 
         /// <summary>

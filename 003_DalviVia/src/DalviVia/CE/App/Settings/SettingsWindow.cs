@@ -12,7 +12,7 @@ using DalviVia.CE.App.Configuration;
 
 using DalviVia.CE.App.Data;
 
-namespace DalviVia.CE.App.Settings
+namespace DalviVia.CE.App
 {
     /// <summary>
     /// Application settings and preferences window.

@@ -6,7 +6,7 @@ namespace DalviVia.CE.App.Data
 	/// <summary>
 	/// Dialog box displayed while the database is rebuilding
 	/// </summary>
-	partial class UpdateDatabaseDialog : Form
+	public partial class UpdateDatabaseDialog : Form
 	{
 		public UpdateDatabaseDialog()
 		{
