@@ -8,7 +8,6 @@ using DalviVia.CE.App.Core.Cryptography;
 using DalviVia.CE.App.Core.Providers;
 using DalviVia.CE.App.Data;
 using DalviVia.CE.Scanner;
-using DalviVia.CE.Windows.IoC;
 using Xunit;
 using Factory = DalviVia.CE.App.Core.Factory;
 
@@ -26,35 +25,6 @@ namespace Tests
         public void Close() { }
     }
 
-    /// <summary>
-    /// The security context a test sets; registered once on the one application of the process.
-    /// </summary>
-    public sealed class TestSecurityContext : ISecurityContext
-    {
-        public static bool Encrypt, Mask;
-        public bool EncryptLicenseId { get { return Encrypt; } }
-        public bool DisableFirstName { get { return Mask; } }
-        public bool DisableMiddleName { get { return Mask; } }
-        public bool DisableLastName { get { return Mask; } }
-        public bool DisableAddressName { get { return Mask; } }
-
-        private static readonly object Application = Create();
-
-        private static object Create()
-        {
-            var application = new DalviVia.CE.Windows.Application();
-            ((IServiceRegister)application.ServiceLocator).Register<ISecurityContext>(typeof(TestSecurityContext));
-            return application;
-        }
-
-        public static void Use(bool encrypt, bool mask)
-        {
-            Assert.NotNull(Application);
-            Encrypt = encrypt;
-            Mask = mask;
-        }
-    }
-
     [Collection("Data")]
     public class ScanProviderTests
     {
@@ -64,7 +34,6 @@ namespace Tests
         public ScanProviderTests()
         {
             Assert.NotNull(DataFolder.Path);
-            TestSecurityContext.Use(false, false);
             Settings.Instance.HideScansEnabled = false;
             Settings.Instance.CanVerifyAge = true;
         }
@@ -186,7 +155,9 @@ namespace Tests
         {
             var scanner = new QueueScanner();
             var provider = new ScanProvider(scanner);
-            TestSecurityContext.Use(true, true);
+            Settings.Instance.DemographicInfoOnly = true;
+            Settings.Instance.DisplayAddress = false;
+            Settings.Instance.DisplayAndSaveLicenseId = false;
             try
             {
                 scanner.Texts.Enqueue(Sample);
@@ -202,7 +173,9 @@ namespace Tests
             }
             finally
             {
-                TestSecurityContext.Use(false, false);
+                Settings.Instance.DemographicInfoOnly = false;
+                Settings.Instance.DisplayAddress = true;
+                Settings.Instance.DisplayAndSaveLicenseId = true;
             }
         }
     }

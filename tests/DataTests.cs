@@ -9,13 +9,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The program's folder for the tests (a new temporary one, holding the settings and the
-    /// log) and the data folder in it that all data tests share, with both databases made by
-    /// UpdateDatabase from an empty folder that holds only alerts.xml, as at a first start.
+    /// The program as the tests start it: a new temporary program folder (settings, log, data),
+    /// an alerts.xml in the data folder, then the program's own start-up steps (services,
+    /// first-start time, folders, registry keys, databases) without its message loop.
     /// </summary>
     public sealed class DataFolder
     {
         public static readonly string Program = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "idscanner-tests-" + Guid.NewGuid().ToString("N"));
+
+        public static DalviVia.CE.App.Application Application;
 
         public static readonly string Path = Create();
 
@@ -24,20 +26,33 @@ namespace Tests
             Directory.CreateDirectory(Program);
             typeof(DalviVia.CE.Environment).GetField("_exePath", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, System.IO.Path.Combine(Program, "IdScanner.exe"));
-            var path = Application.GetDataPath();
+            var path = DalviVia.CE.App.Data.Application.GetDataPath();
             Directory.CreateDirectory(path);
             File.WriteAllText(System.IO.Path.Combine(path, "alerts.xml"),
                 "<AlertList><Criteria>Strict</Criteria><Alerts>" +
                 "<Alert><FirstName>LEARNERS</FirstName><LastName>SAMPLE</LastName><Type>Banned</Type></Alert>" +
                 "<Alert><FirstName>Vera</FirstName><LastName>Important</LastName><Type>VIP</Type></Alert>" +
                 "</Alerts></AlertList>");
-            Database.UpdateDatabase();
+
+            Application = new DalviVia.CE.App.Application();
+            Invoke("AddServices", Application.ServiceLocator);
+            Invoke("BeforeApplicationRun");
             return path;
+        }
+
+        private static void Invoke(string method, params object[] arguments)
+        {
+            typeof(DalviVia.CE.App.Application).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Application, arguments);
+        }
+
+        public static T Resolve<T>()
+        {
+            return Path == null ? default(T) : Application.ServiceLocator.Resolve<T>();
         }
 
         public static void Use(string path)
         {
-            typeof(Application).GetField("_dataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, path);
+            typeof(DalviVia.CE.App.Data.Application).GetField("_dataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, path);
         }
 
         public static object Query(string file, string sql)
