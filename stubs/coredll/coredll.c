@@ -2,8 +2,8 @@
  * Stand-in for the Windows CE system libraries coredll.dll and aygshell.dll.
  * Built as libcoredll.so and libaygshell.so beside the program; holds only the functions
  * that the program calls. The named mutex is real across processes (a locked file), the
- * module file name is the .exe that Mono runs, and window, task-bar, hot-key and input-panel
- * calls do nothing and succeed. There is no device: KernelIoControl fails.
+ * module file name is the .exe that Mono runs, and window, task-bar, hot-key, input-panel
+ * and LED (vibrator) calls do nothing and succeed. There is no device: KernelIoControl fails.
  */
 #include <ctype.h>
 #include <errno.h>
@@ -103,6 +103,7 @@ int RegisterHotKey(void *window, int id, int modifiers, int key) { return 1; }
 int UnregisterHotKey(void *window, int id) { return 1; }
 int SipGetInfo(void *info) { return 1; }
 int SipSetInfo(void *info) { return 1; }
+int NLedSetDevice(int deviceId, void *info) { return 1; }
 
 /* aygshell: a press counts as tap-and-hold (GN_CONTEXTMENU). */
 int SHRecognizeGesture(void *info) { return 1000; }

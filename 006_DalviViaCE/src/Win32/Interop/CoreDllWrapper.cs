@@ -54,6 +54,9 @@ namespace DalviVia.CE.Win32.Interop
         public static extern bool SipGetInfo(ref SIPINFO pSipInfo);
 
         [DllImport(CoreDll)]
+        public static extern bool NLedSetDevice(int nDeviceId, ref NLED_SETTINGS_INFO pInput);
+
+        [DllImport(CoreDll)]
         public static extern bool SipSetInfo(ref SIPINFO pSipInfo);
     }
 
@@ -64,6 +67,21 @@ namespace DalviVia.CE.Win32.Interop
         public int top;
         public int right;
         public int bottom;
+    }
+
+    /// <summary>
+    /// The state of a notification LED; the vibrator is one of them.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct NLED_SETTINGS_INFO
+    {
+        public uint LedNum;
+        public uint OffOnBlink;
+        public int TotalCycleTime;
+        public int OnTime;
+        public int OffTime;
+        public int MetaCycleOn;
+        public int MetaCycleOff;
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ namespace DalviVia.CE.App.Scan
         {
             if (disposing)
             {
-                Core.Application.UnlockEnterKeyPress();
+                Application.UnlockEnterKeyPress();
             }
 
             if (disposing && (components != null))

@@ -118,7 +118,7 @@ namespace DalviVia.CE.App.Scan
             Closed += OnClosed;
 
             // Released in Dispose; the two calls must stay paired.
-            Core.Application.LockEnterKeyPress(OnEnterKeyPress);
+            Application.LockEnterKeyPress(OnEnterKeyPress);
         }
 
         #region event handlers

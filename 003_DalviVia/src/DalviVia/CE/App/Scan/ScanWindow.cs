@@ -5,6 +5,7 @@ using DalviVia.CE.App.Camera;
 using DalviVia.CE.App.Configuration;
 using DalviVia.CE.App.Core;
 using DalviVia.CE.App.Core.Alerts;
+using DalviVia.CE.App.Core.Providers;
 using DalviVia.CE.App.Data;
 using DalviVia.CE.App.Groups;
 using DalviVia.CE.App.LicenseManager;
