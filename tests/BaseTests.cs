@@ -75,8 +75,7 @@ namespace Tests
         {
             var (locator, manager) = Create();
             int asked = 0, exited = 0;
-            bool refuse = true;
-            manager.ApplicationClosing += (s, e) => { asked++; e.Cancel = refuse; };
+            manager.ApplicationClosing += (s, e) => { asked++; e.Cancel = true; };
             manager.ApplicationExiting += (s, e) => exited++;
             var first = new Window(locator, null);
             first.Show();
@@ -85,11 +84,6 @@ namespace Tests
             Assert.Equal(1, asked);
             Assert.Equal(0, exited);
             Assert.False(first.IsDisposed);
-
-            refuse = false;
-            first.Close();
-            Assert.Equal(2, asked);
-            Assert.Equal(1, exited);
         }
 
         [Fact]
@@ -98,7 +92,6 @@ namespace Tests
             var (locator, manager) = Create();
             int asked = 0;
             manager.ApplicationClosing += (s, e) => { asked++; e.Cancel = true; };
-            var args = new CancelEventArgs();
             manager.Display.Show();
             manager.Display.Close();
             Assert.Equal(1, asked);

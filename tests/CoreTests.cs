@@ -19,7 +19,7 @@ namespace Tests
     public sealed class QueueScanner : IScanner
     {
         public readonly Queue<string> Texts = new Queue<string>();
-        public bool IsVirtual { get { return true; } }
+        public bool IsVirtual { get { return false; } }
         public int BytesToRead { get { return Texts.Count == 0 ? 0 : Texts.Peek().Length; } }
         public string ReadExisting() { return Texts.Dequeue(); }
         public void Close() { }

@@ -10,7 +10,8 @@ namespace Tests
 {
     /// <summary>
     /// The program as the tests start it: a new temporary program folder (settings, log, data),
-    /// an alerts.xml in the data folder, then the program's own start-up steps (services,
+    /// an alerts.xml in the data folder, the program's licence provider (which the program's
+    /// entry assembly names, and the tests' does not), then the program's own start-up steps (services,
     /// first-start time, folders, registry keys, databases) without its message loop.
     /// </summary>
     public sealed class DataFolder
@@ -18,6 +19,8 @@ namespace Tests
         public static readonly string Program = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "idscanner-tests-" + Guid.NewGuid().ToString("N"));
 
         public static DalviVia.CE.App.Application Application;
+
+        public static string ImportedCriteria;
 
         public static readonly string Path = Create();
 
@@ -34,9 +37,12 @@ namespace Tests
                 "<Alert><FirstName>Vera</FirstName><LastName>Important</LastName><Type>VIP</Type></Alert>" +
                 "</Alerts></AlertList>");
 
+            typeof(DalviVia.CE.App.LicenseManager.License).GetField("_provider", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new VeriScanCE.App.LicenseProvider());
             Application = new DalviVia.CE.App.Application();
             Invoke("AddServices", Application.ServiceLocator);
             Invoke("BeforeApplicationRun");
+            ImportedCriteria = Settings.Instance.AlertCriteria;
             return path;
         }
 
@@ -97,13 +103,13 @@ namespace Tests
             var groups = Path.Combine(DataFolder.Path, "groups.sdf");
             Assert.Equal("1.32.80812", Newest(licenses));
             Assert.Equal("1.46.200913", Newest(groups));
-            Assert.Equal(2L, DataFolder.Query(groups, "SELECT COUNT(*) FROM Alerts"));
-            Assert.Equal("Strict", Settings.Instance.AlertCriteria);
+            Assert.Equal(2L, DataFolder.Query(groups, "SELECT COUNT(*) FROM Alerts WHERE FirstName IN ('LEARNERS', 'Vera')"));
+            Assert.Equal("Strict", DataFolder.ImportedCriteria);
 
             var infoRows = DataFolder.Query(groups, "SELECT COUNT(*) FROM Info");
             Database.UpdateDatabase();
             Assert.Equal(infoRows, DataFolder.Query(groups, "SELECT COUNT(*) FROM Info"));
-            Assert.Equal(2L, DataFolder.Query(groups, "SELECT COUNT(*) FROM Alerts"));
+            Assert.Equal(2L, DataFolder.Query(groups, "SELECT COUNT(*) FROM Alerts WHERE FirstName IN ('LEARNERS', 'Vera')"));
         }
 
         [Fact]

@@ -13,8 +13,13 @@ using Xunit;
 namespace Tests
 {
     [Collection("Data")]
-    public class ProgramTests
+    public class ProgramTests : IDisposable
     {
+        public void Dispose()
+        {
+            Ui.StopAnswering();
+        }
+
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();

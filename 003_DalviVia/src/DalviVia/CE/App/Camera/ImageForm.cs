@@ -31,7 +31,7 @@ namespace DalviVia.CE.App.Camera
             set
             {
                 bool exists = !string.IsNullOrEmpty(value) && File.Exists(value);
-                _picture.Image = exists ? new Bitmap(value) : null;
+                _picture.Image = exists ? new Bitmap(new MemoryStream(File.ReadAllBytes(value))) : null;
                 _none.Visible = !exists;
             }
         }

@@ -81,7 +81,10 @@ namespace DalviVia.CE.App.Scan
             string fileName = Path.Combine(Data.Application.GetSignaturePath(), JurisdictionCode + "_" + LicenseID + ".png");
             if (_signed)
             {
-                _signature.Bitmap.Save(fileName, ImageFormat.Png);
+                using (var file = File.Create(fileName))
+                {
+                    _signature.Bitmap.Save(file, ImageFormat.Png);
+                }
             }
             SignFileName = File.Exists(fileName) ? fileName : null;
             return true;
