@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DalviVia.CE.App.About;
+using DalviVia.CE.App.History;
 using DalviVia.CE.App.Scan;
 using DalviVia.CE.Windows;
 using DalviVia.CE.Windows.IoC;
@@ -22,6 +23,7 @@ namespace DalviVia.CE.App
             AddButton("Exit", (sender, e) => Close());
             AddButton("About", (sender, e) => new AboutWindow(ServiceLocator, this).Show());
             AddButton("Settings", (sender, e) => new SettingsWindow(ServiceLocator, this).Show());
+            AddButton("History", (sender, e) => new HistoryWindow(ServiceLocator, this).Show());
             AddButton("Scan", (sender, e) => new ScanWindow(ServiceLocator, this).Show());
         }
 

@@ -34,17 +34,17 @@ namespace DalviVia.CE.App.History
 
         #region Entities
 
-        public LisencesDataSetTableAdapters.HistoryTableAdapter LicencesAdapter
+        public Data.LisencesDataSetTableAdapters.HistoryTableAdapter LicencesAdapter
         {
             get { return Database.LicencesAdapter; }
         }
 
-        public GroupsDataSetTableAdapters.GroupsTableAdapter GroupsAdapter
+        public Data.GroupsDataSetTableAdapters.GroupsTableAdapter GroupsAdapter
         {
             get { return Database.GroupsAdapter; }
         }
 
-        public GroupsDataSetTableAdapters.MembersTableAdapter MembersAdapter
+        public Data.GroupsDataSetTableAdapters.MembersTableAdapter MembersAdapter
         {
             get { return Database.MembersAdapter; }
         }

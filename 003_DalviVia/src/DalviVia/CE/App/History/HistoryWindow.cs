@@ -6,6 +6,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using DalviVia.CE.App.Camera;
 using DalviVia.CE.App.Configuration;
 using DalviVia.CE.App.Core;
 using DalviVia.CE.App.Data;
@@ -652,7 +653,7 @@ namespace DalviVia.CE.App.History
 			// Clears the stored history, then resets the scan iterator so scanning restarts from a
 			// clean state, then reloads the grid.
 			Repository.Clear();
-		    IScanIterator it = ServiceLocator.Resolve<IScanIterator>();
+		    IScanIterator it = ServiceLocator.Resolve<Core.Providers.IScanProvider>();
 		    if (it != null) it.Reset();
 		    UpdateGrid();
 		}
