@@ -105,7 +105,7 @@ namespace Tests
         private const string Sample = "3101001524$J119K0B2989J07KW74B]M%KSTOPEKA^SAMPLE$LEARNERS$PERMIT^123 SOME ST.^?;636022000003134=070419750908=?%" +
                                       "1012345      B  J            M601190UNKPNK            ?";
 
-        private static readonly QueueScanner Scanner = new QueueScanner();
+        private static QueueScanner Scanner;
 
         public static IScanProvider CreateScanProvider()
         {
@@ -120,7 +120,7 @@ namespace Tests
         public ScanWindowTests()
         {
             Assert.NotNull(DataFolder.Path);
-            Scanner.Texts.Clear();
+            Scanner = new QueueScanner();
             _locator.Register<IWindowManager>(typeof(WindowManager));
             _locator.RegisterFactoryMethod<IScanProvider>(typeof(ScanWindowTests), "CreateScanProvider");
             foreach (var service in new[] { "AlertListRepository", "CardRepository", "GroupRepository", "RawLogger", "UnrecognizedRawLogger", "InterestListRepository", "Camera" })
@@ -137,9 +137,12 @@ namespace Tests
             ConfigurationManager.Register(new DalviVia.CE.App.Configuration.Configuration());
         }
 
+        private readonly List<Window> _windows = new List<Window>();
+
         public void Dispose()
         {
             Ui.StopAnswering();
+            _windows.ForEach(w => w.Dispose());
         }
 
         private string Card(string number = null)
@@ -150,6 +153,7 @@ namespace Tests
         private Window Open()
         {
             var window = new ScanWindow(_locator, _main);
+            _windows.Add(window);
             window.Show();
             return window;
         }
