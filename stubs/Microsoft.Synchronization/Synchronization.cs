@@ -35,12 +35,18 @@ namespace Microsoft.Synchronization
         public Collection<SyncTable> SyncTables { get; private set; }
     }
 
-    public class SyncStatistics
+    public enum SyncStage
     {
+        ReadingSchema,
+        UploadingChanges,
+        DownloadingChanges
     }
 
     public class SessionProgressEventArgs : EventArgs
     {
+        public SyncStage SyncStage { get; set; }
+
+        public int PercentCompleted { get; set; }
     }
 
     public class SyncAgent : IDisposable
@@ -58,7 +64,7 @@ namespace Microsoft.Synchronization
 
         public event EventHandler<SessionProgressEventArgs> SessionProgress;
 
-        public SyncStatistics Synchronize()
+        public Data.SyncStatistics Synchronize()
         {
             throw new NotSupportedException("There is no synchronization service.");
         }
@@ -84,6 +90,17 @@ namespace Microsoft.Synchronization.Data
         }
 
         public object ServiceProxy { get; private set; }
+    }
+
+    public class SyncStatistics
+    {
+        public DateTime SyncStartTime { get; set; }
+
+        public DateTime SyncCompleteTime { get; set; }
+
+        public int TotalChangesDownloaded { get; set; }
+
+        public int TotalChangesUploaded { get; set; }
     }
 
     public class SyncContext { }

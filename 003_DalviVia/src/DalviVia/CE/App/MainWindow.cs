@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DalviVia.CE.App.About;
+using DalviVia.CE.App.Groups;
 using DalviVia.CE.App.History;
 using DalviVia.CE.App.Scan;
 using DalviVia.CE.Windows;
@@ -23,6 +24,7 @@ namespace DalviVia.CE.App
             AddButton("Exit", (sender, e) => Close());
             AddButton("About", (sender, e) => new AboutWindow(ServiceLocator, this).Show());
             AddButton("Settings", (sender, e) => new SettingsWindow(ServiceLocator, this).Show());
+            AddButton("Groups", (sender, e) => new GroupWindow2(ServiceLocator, this).Show());
             AddButton("History", (sender, e) => new HistoryWindow(ServiceLocator, this).Show());
             AddButton("Scan", (sender, e) => new ScanWindow(ServiceLocator, this).Show());
         }

@@ -451,7 +451,7 @@ public class GroupWindow2 : LayoutWindow
 
             if (!String.IsNullOrEmpty(selectedGroup))
                 comboBoxGroups.SelectedItem = selectedGroup;
-            else
+            else if (groups.Count > 0)
                 comboBoxGroups.SelectedIndex = 0;
         }
         finally
@@ -911,7 +911,7 @@ public class GroupWindow2 : LayoutWindow
     private void imageButtonImport_Click(object sender, EventArgs e)
     {
        // The file path is fixed: import\import.csv under the startup folder.
-       string path = System.IO.Path.Combine(DalviVia.CE.Windows.Environment.GetStartupPath(), "import\\import.csv");
+       string path = System.IO.Path.Combine(DalviVia.CE.Environment.GetStartupPath(), "import\\import.csv");
        if (!System.IO.File.Exists(path))
        {
            System.Windows.Forms.MessageBox.Show(@"File ""import\import.csv"" not found", @"Error");
@@ -962,9 +962,9 @@ public class GroupWindow2 : LayoutWindow
                var license = splited[1];
                var comments = splited[2];
 
-               // Members are added with an empty group name. Exceptions on a line are swallowed,
-               // and the import moves on to the next line.
-               Repository.NewMemberIntoGroup(String.Empty, name, comments, license);
+               // Members are added to the selected group. Exceptions on a line are swallowed, and
+               // the import moves on to the next line.
+               Repository.NewMemberIntoGroup(name, license, comments, comboBoxGroups.Text);
            }
            catch
            {
