@@ -66,7 +66,11 @@ namespace Tests
             using (var connection = new SqlCeConnection("Data Source=" + file))
             {
                 connection.Open();
-                return connection.CreateCommand().Let(c => { c.CommandText = sql; return c.ExecuteScalar(); });
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    return command.ExecuteScalar();
+                }
             }
         }
 
@@ -78,11 +82,6 @@ namespace Tests
                 command.ExecuteNonQuery();
             }
         }
-    }
-
-    public static class Let_
-    {
-        public static TResult Let<T, TResult>(this T value, Func<T, TResult> f) { return f(value); }
     }
 
     [CollectionDefinition("Data")]

@@ -20,19 +20,6 @@ namespace Tests
             Ui.StopAnswering();
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        /// <summary>
-        /// Clicks a control as the user would, through its own Click handling.
-        /// </summary>
-        private static void Click(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
         private static Settings Saved()
         {
             return XmlProvider.Load<Settings>(Path.Combine(DataFolder.Program, "Settings.xml"));
@@ -62,9 +49,9 @@ namespace Tests
 
             var window = new SettingsWindow(DataFolder.Application.ServiceLocator, main);
             window.Show();
-            Find<CheckBox>(window, "hideArrowsCheckBox").Checked = !hideArrows;
-            Find<NumericUpDown>(window, "numericUpDownValidAge").Value = 19;
-            Click(Find<Control>(window, "buttonOK"));
+            Ui.Find<CheckBox>(window, "hideArrowsCheckBox").Checked = !hideArrows;
+            Ui.Find<NumericUpDown>(window, "numericUpDownValidAge").Value = 19;
+            Ui.Click(Ui.Find<Control>(window, "buttonOK"));
             Assert.Same(main, manager.CurrentWindow);
             Assert.True(window.IsDisposed);
             Assert.Equal(!hideArrows, Saved().HideArrows);
@@ -72,9 +59,9 @@ namespace Tests
 
             window = new SettingsWindow(DataFolder.Application.ServiceLocator, main);
             window.Show();
-            Assert.Equal(!hideArrows, Find<CheckBox>(window, "hideArrowsCheckBox").Checked);
-            Find<CheckBox>(window, "hideArrowsCheckBox").Checked = hideArrows;
-            Click(Find<Control>(window, "buttonCancel"));
+            Assert.Equal(!hideArrows, Ui.Find<CheckBox>(window, "hideArrowsCheckBox").Checked);
+            Ui.Find<CheckBox>(window, "hideArrowsCheckBox").Checked = hideArrows;
+            Ui.Click(Ui.Find<Control>(window, "buttonCancel"));
             Assert.Same(main, manager.CurrentWindow);
             Assert.Equal(!hideArrows, Settings.Instance.HideArrows);
             Assert.Equal(!hideArrows, Saved().HideArrows);
@@ -112,23 +99,10 @@ namespace Tests
             int exiting = 0;
             EventHandler count = (s, e) => exiting++;
             manager.ApplicationExiting += count;
-            bool asked = false;
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    var no = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "No");
-                    if (no == null) continue;
-                    asked = true;
-                    timer.Stop();
-                    no.PerformClick();
-                }
-            };
-            timer.Start();
-            Click(main.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<Button>()).Single(b => b.Text == "Exit"));
+            var answered = Ui.Answer("No");
+            Ui.Click(Ui.Button(main, "Exit"));
             manager.ApplicationExiting -= count;
-            Assert.True(asked);
+            Assert.Single(answered);
             Assert.Equal(0, exiting);
             Assert.Same(main, manager.CurrentWindow);
             Assert.False(main.IsDisposed);

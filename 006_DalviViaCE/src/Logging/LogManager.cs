@@ -29,10 +29,9 @@ namespace DalviVia.CE.Logging
         {
             get
             {
-                var exePath = Environment.GetExePath();
-                if (_logger == null && exePath != null)
+                if (_logger == null && Environment.GetExePath() != null)
                 {
-                    _logger = new FileLogger(Path.ChangeExtension(exePath, ".log"));
+                    _logger = new FileLogger(Path.ChangeExtension(Environment.GetExePath(), ".log"));
                 }
                 return _logger;
             }
