@@ -91,6 +91,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TheGroupNameDialogOpensCentredOnScreen()
+        {
+            var bounds = System.Drawing.Rectangle.Empty;
+            Ui.Answer(new Action<Form>(f => bounds = f.Bounds), "Cancel");
+            Click("imageButtonNewGroup");
+            var screen = Screen.PrimaryScreen;
+            Assert.Equal((screen.WorkingArea.Width - bounds.Width) / 2, bounds.X);
+            Assert.True(screen.Bounds.Contains(bounds), bounds.ToString());
+        }
+
+        [Fact]
+        public void AnEmptiedGroupNameReopensWithTheGroupsOwnName()
+        {
+            var answered = Ui.Answer(Input(""), "OK", Input(_tag), "OK", "OK", "Cancel");
+            Click("imageButtonGroupProperties");
+            Assert.Equal(new[] { typeof(TextEditDialog), typeof(TextEditDialog) }, answered);
+            Assert.Contains(_tag, _groups.LoadGroupNames());
+        }
+
+        [Fact]
         public void MembersAreAddedEditedMovedAndDeleted()
         {
             Ui.Answer(Member("Ann Lee", _tag + "A"), "OK");
@@ -98,10 +118,13 @@ namespace Tests
             Assert.Equal("Ann Lee (DL#" + _tag + "A)", Members.Items[Members.SelectedIndex].ToString());
             Assert.Equal(_tag, _groups.GetGroupNameByLicenceId(_tag + "A"));
 
+            string drawn = null;
+            Members.Paint += (s, e) => { if (e.ClipRectangle.IntersectsWith(Members.GetItemRectangle(0))) drawn = Members.Items[0].ToString(); };
             Ui.Answer(Member("Ann Smith", _tag + "A"), "OK");
             Click("imageButtonProperties");
+            System.Windows.Forms.Application.DoEvents();
             Assert.Equal("Ann Smith", _groups.LoadByLicenseId(_tag + "A").Name);
-            Assert.Equal("Ann Smith (DL#" + _tag + "A)", Members.Items[0].ToString());
+            Assert.Equal("Ann Smith (DL#" + _tag + "A)", drawn);
 
             var other = _tag + "other";
             _groups.CreateGroup(other);

@@ -44,7 +44,7 @@ namespace Tests
 
         private DataTable Grid(Control window)
         {
-            return (DataTable)((BindingSource)Ui.Find<DataGrid>(window, "dataGrid1").DataSource).DataSource;
+            return (DataTable)Ui.Find<DataGrid>(window, "dataGrid1").DataSource;
         }
 
         private void Filter()
@@ -125,18 +125,22 @@ namespace Tests
         }
 
         [Fact]
-        public void RowMenuEditsCommentsAndTagsTheHolder()
+        public void RowMenuActsOnThePressedRow()
         {
             Filter();
+            Ui.Click(Ui.Find<Control>(_window, "buttonNext"));
             var grid = Ui.Find<DataGrid>(_window, "dataGrid1");
-            grid.CurrentRowIndex = 0;
-            var number = (string)Grid(_window).Rows[0]["Number"];
+            var cell = grid.GetCellBounds(3, 0);
+            Action press = () => Ui.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + cell.Height / 2, 0));
+            press();
+            var number = (string)Grid(_window).Rows[3]["Number"];
 
             Ui.Answer(new Action<Form>(f => ((SimpleCommentForm)f).Comments = "row comment"), "OK");
             Ui.Call(_window, "menuItemComments_Click", null, EventArgs.Empty);
             Assert.Equal("row comment", Database.LicencesAdapter.GetLastDataByNumber(number)[0].Comments);
             Assert.False(((MenuItem)_window.GetType().GetField("menuItemPicture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_window)).Enabled);
 
+            press();
             Ui.Call(_window, "menuItemGroup_Click", null, EventArgs.Empty);
             Assert.IsType<DalviVia.CE.App.Groups.SimpleGroupWindow>(_manager.CurrentWindow);
             Assert.Contains("DL#" + number, Ui.Text((Control)_manager.CurrentWindow));

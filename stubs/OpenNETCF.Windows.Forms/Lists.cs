@@ -11,6 +11,11 @@ namespace OpenNETCF.Windows.Forms
     /// </summary>
     public class ListItem
     {
+        private string _text;
+
+        // The list that shows the item, told when its text changes.
+        internal ListBox2.ListItemCollection Owner;
+
         public ListItem(string text)
             : this(text, -1)
         {
@@ -22,7 +27,15 @@ namespace OpenNETCF.Windows.Forms
             ImageIndex = imageIndex;
         }
 
-        public string Text { get; set; }
+        public string Text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value;
+                if (Owner != null) Owner.Redraw(this);
+            }
+        }
 
         public int ImageIndex { get; set; }
 
@@ -81,7 +94,15 @@ namespace OpenNETCF.Windows.Forms
             public ListItem Add(ListItem item)
             {
                 _items.Add(item);
+                item.Owner = this;
                 return item;
+            }
+
+            // Putting the item in its own place again makes the list draw it anew.
+            internal void Redraw(ListItem item)
+            {
+                var index = _items.IndexOf(item);
+                if (index >= 0) _items[index] = item;
             }
 
             public int IndexOf(object item)

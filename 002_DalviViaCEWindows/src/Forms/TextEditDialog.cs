@@ -31,6 +31,7 @@ namespace DalviVia.CE.Windows.Forms
       // centring puts it at x = 1.
       this.Width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - 2;
 
+      this.StartPosition = FormStartPosition.Manual;
       this.CenterOnScreen();
 
       this.Load += TextEditDialogLoad;

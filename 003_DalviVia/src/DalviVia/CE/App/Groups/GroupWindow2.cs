@@ -798,7 +798,7 @@ public class GroupWindow2 : LayoutWindow
             groupName = dlg.InputText;
         }
         if (String.IsNullOrEmpty(groupName))
-            return ShowGroupPropertiesDialog(groupName);
+            return ShowGroupPropertiesDialog(oldGroupName);
 
         // An unchanged name returns null, so the caller skips the repository update.
         if (groupName.Equals(oldGroupName))

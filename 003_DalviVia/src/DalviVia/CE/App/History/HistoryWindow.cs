@@ -595,7 +595,7 @@ namespace DalviVia.CE.App.History
                 // finally runs even when fetching throws, so the pager and the form are always
                 // re-enabled and the wait form never stays open. _count stays at its old value if
                 // GetCount failed.
-                bindingSource1.DataSource = GetViewDataTable();
+                dataGrid1.DataSource = GetViewDataTable();
                 _count = GetCount();
             }
 			finally
