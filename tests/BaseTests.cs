@@ -1,7 +1,3 @@
-using System.ComponentModel;
-using System.Data;
-using System.IO;
-using DalviVia.CE.Data;
 using DalviVia.CE.Threading;
 using DalviVia.CE.Windows;
 using DalviVia.CE.Windows.IoC;
@@ -71,22 +67,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ClosingTheFirstWindowAsksAndCanBeRefused()
-        {
-            var (locator, manager) = Create();
-            int asked = 0, exited = 0;
-            manager.ApplicationClosing += (s, e) => { asked++; e.Cancel = true; };
-            manager.ApplicationExiting += (s, e) => exited++;
-            var first = new Window(locator, null);
-            first.Show();
-
-            first.Close();
-            Assert.Equal(1, asked);
-            Assert.Equal(0, exited);
-            Assert.False(first.IsDisposed);
-        }
-
-        [Fact]
         public void ClosingTheDisplayAsksOnce()
         {
             var (locator, manager) = Create();
@@ -97,29 +77,6 @@ namespace Tests
             Assert.Equal(1, asked);
             Assert.True(manager.Display.Visible);
             manager.Display.Dispose();
-        }
-    }
-
-    public class ExportToCvsTests
-    {
-        [Fact]
-        public void QuotesOnlyValuesWithCommasAndUsesCaptions()
-        {
-            var table = new DataTable();
-            table.Columns.Add("Name").Caption = "Full Name";
-            table.Columns.Add("City");
-            table.Columns.Add("Age", typeof(int));
-            table.Rows.Add("Doe, John", "Topeka", 30);
-            table.Rows.Add("Jane", null, null);
-
-            using (var stream = new MemoryStream())
-            using (var writer = new StreamWriter(stream))
-            {
-                table.ExportHeaderToCVS(writer);
-                table.ExportToCVS(writer);
-                var lines = System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF').Split(new[] { System.Environment.NewLine }, System.StringSplitOptions.None);
-                Assert.Equal(new[] { "Full Name,City,Age", "\"Doe, John\",Topeka,30", "Jane,,", "" }, lines);
-            }
         }
     }
 

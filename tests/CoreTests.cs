@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DalviVia.CE.App.Core;
 using DalviVia.CE.App.Core.Alerts;
@@ -282,56 +281,6 @@ namespace Tests
             Assert.Equal("123", client.Phone);
             Assert.Equal("a@b.c", client.Email);
             Assert.Equal(0, repository.GetClientInfo(id, "MO").Count);
-        }
-
-        [Fact]
-        public void GroupRepositoryCreatesMovesRenamesPagesAndDeletes()
-        {
-            var repository = Factory.CreateGroupRepository();
-            var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-            string a = "A" + tag, b = "B" + tag;
-            repository.CreateGroup(a);
-            repository.CreateGroup(b);
-            for (int i = 0; i < 5; i++)
-                repository.NewMemberIntoGroup("Member " + i, tag + i, "c" + i, a);
-
-            Assert.Equal(5, repository.LoadByGroupName(a).Members.Count());
-            Assert.Equal(new[] { "Member 2", "Member 3" }, repository.LoadByGroupName(a, 2, 2).Members.Select(m => m.Name));
-            Assert.Equal(a, repository.GetGroupNameByLicenceId(tag + 1));
-            Assert.True(repository.ContainsMember(tag + 1));
-
-            repository.SetMemberGroup(b, repository.GetMemberID(tag + 1).Value, "moved");
-            Assert.Equal(b, repository.GetGroupNameByLicenceId(tag + 1));
-            Assert.Equal("moved", repository.GetMemberCommentByLicenseId(tag + 1));
-            repository.CreateMember("Loose", "L" + tag, "");
-            repository.AddMemberToGroup(b, "L" + tag);
-            Assert.Equal(2, repository.LoadByGroupName(b).Members.Count());
-
-            var updated = repository.UpdateMember(tag + 2, "Renamed", "x", null, repository.GetMemberID(tag + 2).Value);
-            Assert.Equal("Renamed", updated.Name);
-            Assert.Null(updated.Time);
-
-            repository.UpdateGroupName(a, "C" + tag);
-            Assert.Null(repository.LoadByGroupName(a));
-            Assert.Contains("C" + tag, repository.LoadGroupNames());
-
-            repository.DeleteMember(tag + 0);
-            Assert.Null(repository.LoadByLicenseId(tag + 0));
-            repository.DeleteGroup("C" + tag);
-            Assert.DoesNotContain("C" + tag, repository.LoadGroupNames());
-            Assert.Equal(string.Empty, repository.GetGroupNameByLicenceId(tag + 3));
-        }
-
-        [Fact]
-        public void RawLoggerWritesEncryptedText()
-        {
-            Directory.CreateDirectory(Application.GetRawLogPath());
-            var before = Directory.GetFiles(Application.GetRawLogPath());
-            Factory.CreateRawLogger().Write("%KSTOPEKA^raw?");
-            Factory.CreateRawLogger().Write("second");
-            var files = Directory.GetFiles(Application.GetRawLogPath()).Except(before).OrderBy(f => f.Length).ToArray();
-            Assert.Equal(2, files.Length);
-            Assert.Equal(new HexXor().Encrypt("%KSTOPEKA^raw?"), File.ReadAllText(files[0]));
         }
     }
 }

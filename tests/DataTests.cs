@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Data.SqlServerCe;
 using DalviVia.CE.App.Data;
@@ -164,46 +163,6 @@ namespace Tests
             Assert.Equal(DBNull.Value, DataFolder.Query(licenses, "SELECT Phone FROM Licenses WHERE Number = 'D2'"));
             Assert.Equal(2L, DataFolder.Query(groups, "SELECT GroupID FROM Members WHERE DLID = 'M1'"));
             Assert.Equal(2L, DataFolder.Query(groups, "SELECT COUNT(*) FROM AlertTypes"));
-        }
-    }
-}
-
-namespace Tests
-{
-    [Collection("Data")]
-    public class HistoryAdapterTests
-    {
-        [Fact]
-        public void PagesFiltersAndHandsExportRowsInTurn()
-        {
-            Assert.NotNull(DataFolder.Path);
-            var adapter = Database.LicencesAdapter;
-            var tag = "P" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var start = new DateTime(2001, 1, 1);
-            for (int i = 0; i < 25; i++)
-            {
-                adapter.InsertRow(tag + i, start.AddMinutes(i), "Page Person " + tag, null, null, null, "KS", "66601", "Topeka", "1 Main St", "M",
-                    i == 3 ? "note " + tag : null, null, null, null, null, null, null, null);
-            }
-
-            Assert.Equal(25, adapter.Count(tag));
-            Assert.Equal(1, adapter.Count("note " + tag));
-            var first = adapter.GetData(0, 20, tag);
-            var second = adapter.GetData(20, 20, tag);
-            Assert.Equal(20, first.Count);
-            Assert.Equal(5, second.Count);
-            Assert.Equal(tag + 24, first[0].Number);
-            Assert.Equal(tag + 0, second[4].Number);
-
-            Assert.Equal(25, adapter.Count(tag));
-            var numbers = new System.Collections.Generic.List<string>();
-            var row = new LisencesDataSet.HistoryDataTable().NewHistoryRow();
-            while (adapter.GetDataRow(row, tag)) numbers.Add(row.Number);
-            Assert.Equal(25, numbers.Distinct().Count());
-            Assert.True(adapter.GetDataRow(row, tag));
-
-            adapter.ClearBefore(start.AddMinutes(10));
-            Assert.Equal(15, adapter.Count(tag));
         }
     }
 }

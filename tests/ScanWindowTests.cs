@@ -254,13 +254,29 @@ namespace Tests
             var window = Open();
             var recognised = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetRawLogPath());
             var unrecognised = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetUnrecognizedRawLogPath());
-            Scanner.Texts.Enqueue(Card());
-            Tick(window);
+            for (int i = 0; i < 2; i++)
+            {
+                Scanner.Texts.Enqueue(Card());
+                Tick(window);
+            }
             Scanner.Texts.Enqueue("   ");
             Tick(window);
-            var file = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetRawLogPath()).Except(recognised).Single();
-            Assert.Equal(new HexXor().Encrypt(Card()), File.ReadAllText(file));
+            var files = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetRawLogPath()).Except(recognised).ToArray();
+            Assert.Equal(2, files.Length);
+            Assert.All(files, file => Assert.Equal(new HexXor().Encrypt(Card()), File.ReadAllText(file)));
             Assert.Single(Directory.GetFiles(DalviVia.CE.App.Data.Application.GetUnrecognizedRawLogPath()).Except(unrecognised));
+        }
+
+        [Fact]
+        public void FirstShowClearsTheHistoryOlderThanTheSetDays()
+        {
+            Settings.Instance.ClearLog = true;
+            Settings.Instance.ClearLogDays = 2;
+            foreach (var days in new[] { -3, -1 })
+                Database.LicencesAdapter.InsertRow(_id, DateTime.Now.Date.AddDays(days), "Old Guest", null, null, null, "KS", null, null, null, null, null, null, null, null, null, null, null, null);
+            typeof(ScanWindow).GetField("_firstShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            Open();
+            Assert.Equal(1, Repository.Count(_id));
         }
 
         [Fact]
@@ -324,6 +340,17 @@ namespace Tests
             Assert.Equal(group, groups.GetGroupNameByLicenceId(_id));
             Assert.Equal("LEARNERS SAMPLE PERMIT", groups.LoadByLicenseId(_id).Name);
             Assert.Contains("Group: " + group, Ui.Text(window));
+
+            groups.CreateGroup(group + " 2");
+            foreach (var answer in new[] { "No", "Yes" })
+            {
+                Ui.Click(Ui.Button(window, "Tag"));
+                tagWindow = (Control)_manager.CurrentWindow;
+                Ui.Find<ListBox>(tagWindow, "groupsListBox").SelectedItem = group + " 2";
+                Ui.Answer(answer);
+                Ui.Click(Ui.Find<Control>(tagWindow, "buttonOK"));
+                Assert.Equal(answer == "No" ? group : group + " 2", groups.GetGroupNameByLicenceId(_id));
+            }
         }
 
         [Fact]

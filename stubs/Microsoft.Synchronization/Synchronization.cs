@@ -10,10 +10,7 @@ namespace Microsoft.Synchronization
     {
         public SyncGroup(string groupName)
         {
-            GroupName = groupName;
         }
-
-        public string GroupName { get; private set; }
     }
 
     public class SyncTable
@@ -37,9 +34,6 @@ namespace Microsoft.Synchronization
 
     public enum SyncStage
     {
-        ReadingSchema,
-        UploadingChanges,
-        DownloadingChanges
     }
 
     public class SessionProgressEventArgs : EventArgs
@@ -86,10 +80,7 @@ namespace Microsoft.Synchronization.Data
     {
         public ServerSyncProviderProxy(object serviceProxy)
         {
-            ServiceProxy = serviceProxy;
         }
-
-        public object ServiceProxy { get; private set; }
     }
 
     public class SyncStatistics

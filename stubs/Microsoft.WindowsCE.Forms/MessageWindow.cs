@@ -10,11 +10,8 @@ namespace Microsoft.WindowsCE.Forms
     /// </summary>
     public struct Message
     {
-        public IntPtr HWnd { get; set; }
         public int Msg { get; set; }
         public IntPtr WParam { get; set; }
-        public IntPtr LParam { get; set; }
-        public IntPtr Result { get; set; }
     }
 
     /// <summary>
@@ -55,9 +52,8 @@ namespace Microsoft.WindowsCE.Forms
 
             protected override void WndProc(ref System.Windows.Forms.Message m)
             {
-                var message = new Message { HWnd = m.HWnd, Msg = m.Msg, WParam = m.WParam, LParam = m.LParam };
+                var message = new Message { Msg = m.Msg, WParam = m.WParam };
                 _owner.WndProc(ref message);
-                m.Result = message.Result;
                 base.WndProc(ref m);
             }
         }
@@ -68,10 +64,6 @@ namespace Microsoft.WindowsCE.Forms
     /// </summary>
     public class InputPanel : Component
     {
-        public InputPanel()
-        {
-        }
-
         public InputPanel(IContainer container)
         {
             container.Add(this);

@@ -24,7 +24,6 @@ namespace OpenNETCF.Windows.Forms
         public ListItem(string text, int imageIndex)
         {
             Text = text;
-            ImageIndex = imageIndex;
         }
 
         public string Text
@@ -36,8 +35,6 @@ namespace OpenNETCF.Windows.Forms
                 if (Owner != null) Owner.Redraw(this);
             }
         }
-
-        public int ImageIndex { get; set; }
 
         public override string ToString()
         {

@@ -25,11 +25,6 @@ namespace System.Data.SqlServerCe
 
         public string DataSource { get; private set; }
 
-        public ConnectionState State
-        {
-            get { return Inner.State; }
-        }
-
         public void Open()
         {
             Inner.Open();
@@ -150,14 +145,9 @@ namespace System.Data.SqlServerCe
 
         internal readonly SqliteCommand Inner = new SqliteCommand();
 
-        public SqlCeCommand()
+        public SqlCeCommand(string commandText, SqlCeConnection connection)
         {
             Parameters = new SqlCeParameterCollection(Inner);
-        }
-
-        public SqlCeCommand(string commandText, SqlCeConnection connection)
-            : this()
-        {
             CommandText = commandText;
             Connection = connection;
         }
@@ -242,7 +232,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public sealed class SqlCeDataAdapter : IDisposable
+    public sealed class SqlCeDataAdapter
     {
         private readonly SqlCeCommand _selectCommand;
 
@@ -257,10 +247,6 @@ namespace System.Data.SqlServerCe
             {
                 return adapter.Fill(dataTable);
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -104,12 +104,8 @@ namespace DalviVia.CE.App.Data.GroupsDataSetTableAdapters
 			return Execute("UPDATE Groups SET Name = @Name WHERE ID = @ID", "@Name", name, "@ID", id);
 		}
 
-		/// <summary>
-		/// Deletes the group with its members.
-		/// </summary>
 		public int Delete(long id)
 		{
-			Execute("DELETE FROM Members WHERE GroupID = @ID", "@ID", id);
 			return Execute("DELETE FROM Groups WHERE ID = @ID", "@ID", id);
 		}
 

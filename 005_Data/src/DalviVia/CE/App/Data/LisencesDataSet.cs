@@ -87,7 +87,6 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 		private const string Search = "(FullName LIKE @Search OR Number LIKE @Search OR JurisdictionCode LIKE @Search OR City LIKE @Search OR Address LIKE @Search OR PostalCode LIKE @Search OR Comments LIKE @Search)";
 
 		private int _rowOffset;
-		private string _rowSearch;
 
 		private static string Filter(string search)
 		{
@@ -119,7 +118,6 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 		public int Count(string search)
 		{
 			_rowOffset = 0;
-			_rowSearch = search;
 			return Convert.ToInt32(Scalar("SELECT COUNT(*) FROM History WHERE " + Filter(search), "@Search", Pattern(search)));
 		}
 
@@ -134,21 +132,13 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 		}
 
 		/// <summary>
-		/// Fills row with the next matching row on each call; false when there are no more, and
-		/// the next call starts over.
+		/// Fills row with the next matching row on each call; false when there are no more.
 		/// </summary>
 		public bool GetDataRow(LisencesDataSet.HistoryRow row, string search)
 		{
-			if (search != _rowSearch)
-			{
-				_rowOffset = 0;
-				_rowSearch = search;
-			}
-
 			var table = GetData(_rowOffset, 1, search);
 			if (table.Count == 0)
 			{
-				_rowOffset = 0;
 				return false;
 			}
 
