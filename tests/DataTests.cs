@@ -8,9 +8,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The program as the tests start it: a new temporary program folder (settings, log, data),
-    /// an alerts.xml in the data folder, the program's licence provider (which the program's
-    /// entry assembly names, and the tests' does not), then the program's own start-up steps (services,
+    /// The program as the tests start it: IdScanner.exe as the module that the device's system
+    /// library names (the tests' host is not the program), a new temporary program folder
+    /// (settings, log, data), an alerts.xml in the data folder, then the program's own start-up steps (services,
     /// first-start time, folders, registry keys, databases) without its message loop.
     /// </summary>
     public sealed class DataFolder
@@ -26,6 +26,7 @@ namespace Tests
         private static string Create()
         {
             Directory.CreateDirectory(Program);
+            System.Environment.SetEnvironmentVariable("COREDLL_MODULE", typeof(VeriScanCE.App.LicenseProvider).Assembly.Location);
             typeof(DalviVia.CE.Environment).GetField("_exePath", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, System.IO.Path.Combine(Program, "IdScanner.exe"));
             var path = DalviVia.CE.App.Data.Application.GetDataPath();
@@ -36,8 +37,6 @@ namespace Tests
                 "<Alert><FirstName>Vera</FirstName><LastName>Important</LastName><Type>VIP</Type></Alert>" +
                 "</Alerts></AlertList>");
 
-            typeof(DalviVia.CE.App.LicenseManager.License).GetField("_provider", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, new VeriScanCE.App.LicenseProvider());
             Application = new DalviVia.CE.App.Application();
             Invoke("AddServices", Application.ServiceLocator);
             Invoke("BeforeApplicationRun");

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DalviVia.CE.App;
 using DalviVia.CE.App.Data;
+using DalviVia.CE.Reflection;
 using DalviVia.CE.Windows;
 using DalviVia.CE.Xml;
 using Microsoft.Win32;
@@ -88,6 +89,34 @@ namespace Tests
             Settings.Instance.OpenOnSystemStartup = false;
             Settings.Instance.Save();
             Assert.Equal(@"\Windows\Startup1.exe", Launch());
+        }
+
+        private static T Attribute<T>() where T : Attribute
+        {
+            return (T)typeof(VeriScanCE.App.LicenseProvider).Assembly.GetCustomAttributes(typeof(T), false).Single();
+        }
+
+        [Fact]
+        public void AboutShowsTheProductsAttributesUnregisteredAndOkCloses()
+        {
+            var manager = (WindowManager)DataFolder.Resolve<IWindowManager>();
+            var main = new MainWindow(DataFolder.Application.ServiceLocator, null);
+            main.Show();
+            Ui.Click(Ui.Button(main, "About"));
+            var about = (Control)manager.CurrentWindow;
+            Assert.Equal("AboutWindow", about.GetType().Name);
+            Func<string, string> text = name => Ui.Find<Label>(about, name).Text;
+            Assert.Equal(Attribute<AssemblyProductAttribute>().Product, text("labelProductName"));
+            Assert.Equal(typeof(VeriScanCE.App.LicenseProvider).Assembly.GetName().Version.ToString(), text("labelVersion"));
+            Assert.Equal("Unregistered", text("labelLicenseStatus"));
+            Assert.Equal("", text("labelLicenseKey"));
+            Assert.Equal(Attribute<AssemblyCompanyWebsiteAttribute>().Website, text("linkLabelSupportWeb"));
+            Assert.Equal(Attribute<AssemblyCompanyEmailAttribute>().Email, text("linkLabelSupportEmail"));
+            Assert.Equal(Attribute<AssemblyCompanyPhoneAttribute>().Phone, text("labelSupportTel"));
+            Assert.Equal(Attribute<AssemblyCopyrightAttribute>().Copyright, text("labelCopyright"));
+            Ui.Click(Ui.Button(about, "OK"));
+            Assert.True(about.IsDisposed);
+            Assert.Same(main, manager.CurrentWindow);
         }
 
         [Fact]

@@ -2,7 +2,7 @@
  * Stand-in for the Windows CE system libraries coredll.dll and aygshell.dll.
  * Built as libcoredll.so and libaygshell.so beside the program; holds only the functions
  * that the program calls. The named mutex is real across processes (a locked file), the
- * module file name is the .exe that Mono runs, and window, task-bar, hot-key, input-panel
+ * module file name is the .exe that Mono runs (or COREDLL_MODULE), and window, task-bar, hot-key, input-panel
  * and LED (vibrator) calls do nothing and succeed. There is no device: KernelIoControl fails.
  */
 #include <ctype.h>
@@ -55,11 +55,17 @@ void *GetModuleHandle(void *name)
     return (void *)1;
 }
 
-/* GetModuleFileName: the first .exe on Mono's command line, as a full path. */
+/* GetModuleFileName: the first .exe on Mono's command line, as a full path; a host that runs
+ * the program's code without being the program (the tests' host) names it in COREDLL_MODULE. */
 int GetModuleFileName(void *module, char *buffer, int size)
 {
     char cmdline[8192], full[PATH_MAX];
     ssize_t n;
+    const char *program = getenv("COREDLL_MODULE");
+    if (program && size > 0 && realpath(program, full)) {
+        snprintf(buffer, size, "%s", full);
+        return (int)strlen(buffer);
+    }
     int fd = open("/proc/self/cmdline", O_RDONLY);
     if (fd < 0 || size <= 0)
         return 0;
