@@ -47,11 +47,10 @@ namespace Tests
             return (DataTable)Ui.Find<DataGrid>(window, "dataGrid1").DataSource;
         }
 
-        private void Filter()
+        private void Filter(string text = null)
         {
-            Ui.Answer(new Action<Form>(f => Ui.All(f).OfType<TextBox>().Single().Text = _tag), "OK");
+            Ui.Answer(new Action<Form>(f => Ui.All(f).OfType<TextBox>().Single().Text = text ?? _tag), "OK");
             Ui.Click(Ui.Find<Control>(_window, "buttonSearch"));
-            Ui.Click(Ui.Find<Control>(_window, "buttonFirst"));
         }
 
         [Fact]
@@ -85,6 +84,13 @@ namespace Tests
 
             Ui.Click(Ui.Find<Control>(_window, "buttonSearch"));
             Assert.Equal("Filter", Ui.Find<Control>(_window, "buttonSearch").Text);
+
+            // From the last page, a filter with a few matches shows them on its one page.
+            Ui.Click(Ui.Find<Control>(_window, "buttonLast"));
+            Filter(_tag + "4");
+            Assert.Equal(6, Grid(_window).Rows.Count);
+            Assert.Equal("1/1", Ui.Find<Label>(_window, "labelPosition").Text);
+            Assert.False(Ui.Find<Control>(_window, "buttonNext").Enabled);
         }
 
         [Fact]

@@ -47,9 +47,12 @@ namespace Tests
             main.Show();
             var manager = (WindowManager)DataFolder.Resolve<IWindowManager>();
             bool hideArrows = Settings.Instance.HideArrows;
+            DalviVia.CE.App.Configuration.ConfigurationManager.Register(new VeriScanCE.App.Configuration());
 
             var window = new SettingsWindow(DataFolder.Application.ServiceLocator, main);
             window.Show();
+            Assert.Contains("Email Log", Ui.Find<TabControl>(window, "tabControl1").TabPages.Cast<TabPage>().Select(page => page.Text));
+            Ui.Find<TextBox>(window, "txtEmails").Text = "door@example.com";
             Ui.Find<CheckBox>(window, "hideArrowsCheckBox").Checked = !hideArrows;
             Ui.Find<NumericUpDown>(window, "numericUpDownValidAge").Value = 19;
             Ui.Click(Ui.Find<Control>(window, "buttonOK"));
@@ -57,6 +60,7 @@ namespace Tests
             Assert.True(window.IsDisposed);
             Assert.Equal(!hideArrows, Saved().HideArrows);
             Assert.Equal(19, Saved().ValidAge);
+            Assert.Equal("door@example.com", Saved().Emails);
 
             window = new SettingsWindow(DataFolder.Application.ServiceLocator, main);
             window.Show();

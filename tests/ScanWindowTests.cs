@@ -183,6 +183,7 @@ namespace Tests
             Assert.Contains("Visits: 1", text);
             Assert.Contains("Scans: 1", text);
             Assert.Equal(1, Repository.Count(_id));
+            Assert.Matches(@"^\d\d:\d\d:\d\d$", Ui.Find<Label>(window, "labelElapsedTime").Text);
 
             Scanner.Texts.Enqueue(Card());
             Tick(window);

@@ -68,7 +68,7 @@ public class SendEmailServiceClient : Microsoft.Tools.ServiceModel.CFClientBase<
     {
         var result = new System.ServiceModel.Channels.CustomBinding();
         result.Elements.Add(new System.ServiceModel.Channels.TextMessageEncodingBindingElement(System.ServiceModel.Channels.MessageVersion.Soap11, System.Text.Encoding.UTF8));
-        result.Elements.Add(new System.ServiceModel.Channels.HttpTransportBindingElement());
+        result.Elements.Add(new System.ServiceModel.Channels.HttpsTransportBindingElement());
         return result;
     }
 
@@ -109,5 +109,5 @@ public class SendEmailServiceClient : Microsoft.Tools.ServiceModel.CFClientBase<
     /// <summary>
     /// The default endpoint address that this class will use when creating connections.
     /// </summary>
-    public static System.ServiceModel.EndpointAddress EndpointAddress = new System.ServiceModel.EndpointAddress("http://ws.scanservice.example/ws/SendEmailService.svc");
+    public static System.ServiceModel.EndpointAddress EndpointAddress = new System.ServiceModel.EndpointAddress("https://ws.scanservice.example/ws/SendEmailService.svc");
 }

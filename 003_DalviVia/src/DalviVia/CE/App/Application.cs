@@ -175,7 +175,7 @@ namespace DalviVia.CE.App
 				using(var form = new UnhandledExceptionForm())
 				{
 					form.ErrorText = errorText;
-					form.Show();
+					form.ShowDialog();
 				}
 
 				System.Windows.Forms.Application.Exit();

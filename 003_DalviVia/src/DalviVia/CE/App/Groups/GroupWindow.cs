@@ -213,6 +213,7 @@ namespace DalviVia.CE.App.Groups
 				node.Text = groupName;
 				node.GroupName = groupName;
 			}
+			hasChanges = true;
 			return node;
 		}
 
@@ -227,6 +228,7 @@ namespace DalviVia.CE.App.Groups
 			// Time.
 			if (node == null)
 				node = MemberTreeNode.Create("Member Name", string.Empty, string.Empty, DateTime.Now);
+			string memberName = node.MemberName, dlid = node.DLID, comments = node.Comments;
 			if (showDialog)
 			{
 				var dialog = new MemberEditForm
@@ -264,14 +266,24 @@ namespace DalviVia.CE.App.Groups
 					if (res == DialogResult.No)
 					{
 						// With a dialog the user gets another try at a different DL#; without one
-						// the whole add is abandoned.
-						if (showDialog) return ShowMemberDialog(node, caption, groupNode);
-						return null;
+						// the whole add is abandoned. Cancelling the retry gives the node back its
+						// values from before this dialog.
+						if (!showDialog) return null;
+						var edited = ShowMemberDialog(node, caption, groupNode);
+						if (edited == null)
+						{
+							node.MemberName = memberName;
+							node.DLID = dlid;
+							node.Comments = comments;
+							node.Text = MemberTreeNode.ComposeText(memberName, dlid);
+						}
+						return edited;
 					}
 					// Answering Yes drops every other node with the same DL#, in any group, so
 					// each license number appears once after the caller adds this node.
 					eqMembers.ForEach(mn => mn.Remove());
 				}
+			hasChanges = true;
 			return node;
 		}
 
@@ -406,6 +418,7 @@ namespace DalviVia.CE.App.Groups
 			if (node == null || !(node is GroupTreeNode)) return;
 			if (!ShowGroupDeleteDialog((GroupTreeNode) node)) return;
 			node.Remove();
+			hasChanges = true;
 		}
 
 		private void ImageButtonNewMemberClick(object sender, EventArgs e)
@@ -427,6 +440,7 @@ namespace DalviVia.CE.App.Groups
 			if (node == null || !(node is MemberTreeNode)) return;
 			if (!ShowMemberDeleteDialog((MemberTreeNode)node)) return;
 			node.Remove();
+			hasChanges = true;
 		}
 
 		private void ImageButtonPropertiesClick(object sender, EventArgs e)
@@ -466,6 +480,7 @@ namespace DalviVia.CE.App.Groups
 					                 Comments = newMember.Comments,
 					                 Time = newMember.Time
 				                 };
+			buttonExternalMember.Text = MemberTreeNode.ComposeText(newMember.MemberName, newMember.DLID);
 			node.Nodes.Add(newMember);
 			newMember.EnsureVisible();
 			treeView1.SelectedNode = newMember;
@@ -491,6 +506,7 @@ namespace DalviVia.CE.App.Groups
 				                 			Comments = dialog.Comments,
 											Time = member.Time
 				                 	};
+				buttonExternalMember.Text = MemberTreeNode.ComposeText(dialog.MemberName, dialog.DLID);
 			}
 		}
 		#endregion

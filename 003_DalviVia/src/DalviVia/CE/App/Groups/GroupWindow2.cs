@@ -924,6 +924,7 @@ public class GroupWindow2 : LayoutWindow
        }
        catch
        {
+           System.Windows.Forms.MessageBox.Show(@"File ""import\import.csv"" cannot be opened", @"Error");
            return;
        }
        StreamReader streamReader = new StreamReader(fs);

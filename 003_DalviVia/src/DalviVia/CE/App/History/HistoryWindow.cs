@@ -546,9 +546,9 @@ namespace DalviVia.CE.App.History
             {
                 // Hides the phone, e-mail and comment columns when the comments feature is off.
                 // The data stays bound.
-                colPhone.Width = -1;
-                colEmail.Width = -1;
-                colComments.Width = -1;
+                colPhone.Width = 0;
+                colEmail.Width = 0;
+                colComments.Width = 0;
             }
 
             // Picture viewing is available only in the Plus edition. MouseUp re-enables the item
@@ -686,8 +686,8 @@ namespace DalviVia.CE.App.History
                 }
 
                 // The export walks rows one at a time through GetRow with the current filter. It
-                // stops early if GetRow returns null, and it returns silently after a fetch error
-                // without showing the failure message.
+                // stops early if GetRow returns null, and a fetch error ends it with the failure
+                // message.
                 int count = repo.LicencesAdapter.Count(SearchString);
                 if (count <= 0)
                 {
@@ -717,7 +717,7 @@ namespace DalviVia.CE.App.History
 					catch (Exception ex)
 					{
 						Log.Error("History table fetching was failed.", ex);
-						return;
+						throw;
 					}
 
                     row.ApplySecurity();
@@ -782,7 +782,7 @@ namespace DalviVia.CE.App.History
 
 		private int GetCount()
 		{
-			int count = Repository.Count();
+			int count = HistoryRepository.LicencesAdapter.Count(SearchString);
 			return count;
 		}
 
@@ -1012,8 +1012,10 @@ namespace DalviVia.CE.App.History
                     imageForm.ShowDialog();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Error("Picture opening was failed.", ex);
+                MessageWindow.Show(this, "Picture opening was failed." + Environment.NewLine + "For more information see application log.");
             }
         }
 
@@ -1028,11 +1030,12 @@ namespace DalviVia.CE.App.History
                 UpdateGrid();
                 return;
             }
-            SearchForm sf = new SearchForm(SearchString);
+            using (SearchForm sf = new SearchForm(SearchString))
             if (sf.ShowDialog() == DialogResult.OK)
             {
                 buttonSearch.Text = "Clear filter";
                 SearchString = sf.SearchText;
+                _position = 0;
                 UpdateGrid();
                 return;
             }

@@ -78,7 +78,7 @@ namespace DalviVia.CE.App.Scan
         private MsgWindow _messageWindow;
         private readonly Timer _timer;
         /// <summary>
-        /// Set only after Start succeeds; OnClosed closes the camera only when this is true.
+        /// Set only after Start succeeds.
         /// </summary>
         private bool _started = false;
         /// <summary>
@@ -145,9 +145,10 @@ namespace DalviVia.CE.App.Scan
 
         private void OnClosed(object sender, EventArgs eventArgs)
         {
-            var camera = GetCamera();
+            // Closes a camera that GetCamera opened, started or not, and opens none.
+            var camera = Camera;
 
-            if (camera != null && _started)
+            if (camera != null && _cameraOpened)
             {
                 _messageWindow.Dispose();
 
@@ -165,7 +166,8 @@ namespace DalviVia.CE.App.Scan
                 _timer.Dispose();
 
                 var camera = GetCamera();
-                if (camera != null)
+                // A camera that failed to open is not started.
+                if (camera != null && _cameraOpened)
                 {
                     // Checking a radio button raises CheckedChanged, which sets the flash mode
                     // again and saves the setting. Stored values outside the three modes leave the

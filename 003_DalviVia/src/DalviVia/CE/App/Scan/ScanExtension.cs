@@ -38,9 +38,10 @@ namespace DalviVia.CE.App.Scan
             if (!properties.ContainsKey(propertyName))
                 properties.Add(propertyName, default(T));
 
-            var isCompatible = properties[propertyName] is T;
+            // A stored null counts as compatible, whatever T is.
+            var isCompatible = properties[propertyName] == null || properties[propertyName] is T;
             // A boxed Nullable holds its underlying type, so a stored int counts as compatible
-            // with int?. A stored null also counts.
+            // with int?.
             if (!isCompatible &&
                 typeof(T).IsGenericType &&
                 typeof(T).GetGenericTypeDefinition().Equals(typeof(Nullable<>)))

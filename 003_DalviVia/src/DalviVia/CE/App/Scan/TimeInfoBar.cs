@@ -38,7 +38,8 @@ namespace DalviVia.CE.App.Scan
         private string GetElapsedTime(DateTime dateTime1, DateTime dateTime2)
         {
             TimeSpan timeSpan = dateTime2 - dateTime1;
-            return timeSpan.ToString();
+            // Whole seconds only: the fraction is dropped before formatting.
+            return new TimeSpan(timeSpan.Ticks - timeSpan.Ticks % TimeSpan.TicksPerSecond).ToString();
         }
 
         /// <summary>

@@ -656,9 +656,10 @@ namespace DalviVia.CE.App
             this.buttonCancel.Text = "Cancel";
 
             // IndexOf returns -1 when the tab is already gone, for example after the removal
-            // above, so the guard keeps RemoveAt from being called with -1.
+            // above, so the guard keeps RemoveAt from being called with -1. With the e-mail log
+            // feature on, the tab stays.
             int tabEmailIndex = this.tabControl1.TabPages.IndexOf(this.tabEmailLog);
-            if (tabEmailIndex >= 0)
+            if (tabEmailIndex >= 0 && !config.UseEMailLogFeature)
             {
                 this.tabControl1.TabPages.RemoveAt(tabEmailIndex);
             }
