@@ -71,6 +71,7 @@ namespace Tests
             scanner.Texts.Enqueue("  XXXXXA1234567YYYY ");
             scanner.Texts.Enqueue("1234567037654321");
             scanner.Texts.Enqueue("1234567997654321");
+            scanner.Texts.Enqueue("1234567267654321");
             var provider = new ScanProvider(scanner);
 
             Assert.True(provider.Read());
@@ -84,9 +85,11 @@ namespace Tests
 
             Assert.True(provider.Read());
             Assert.Equal("1234567997654321", provider.Current.Card.ID);
+            Assert.True(provider.Read());
+            Assert.Equal("Z7654321", provider.Current.Card.ID);
             Assert.False(provider.Read());
-            Assert.Equal(3, provider.Statistics.TotalCounts);
-            Assert.Equal(3, provider.Statistics.FailAgeCounts);
+            Assert.Equal(4, provider.Statistics.TotalCounts);
+            Assert.Equal(4, provider.Statistics.FailAgeCounts);
         }
 
         [Fact]
@@ -106,6 +109,9 @@ namespace Tests
             Assert.True(provider.IsFirst);
             Assert.True(provider.MoveNext());
             Assert.False(provider.IsFirst);
+            steps = 0;
+            while (provider.MoveNext() && steps < 60) steps++;
+            Assert.Equal(48, steps);
 
             Settings.Instance.HideScansEnabled = true;
             provider.HideScan();
@@ -196,6 +202,7 @@ namespace Tests
         {
             Assert.Equal("ANN P. LEE", Card("66601").GetFullName());
             Assert.Equal("ANN LEE", Card("66601", middle: "").GetFullName());
+            Assert.Equal("ANN LEE", Card("66601", middle: "N/A").GetFullName());
             Assert.Equal("1 Main St" + Environment.NewLine + "Topeka, KS, 66601-1234", Card("666011234  ").GetFullAddress());
             Assert.Equal("Unit 2" + Environment.NewLine + "Topeka, KS, K1A 0B1", Card("K1A0B1", address1: "").GetFullAddress());
             Assert.Equal("Topeka, KS, 66601", Card("66601").GetFullAddress().Split('\n')[1]);

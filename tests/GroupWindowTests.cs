@@ -56,9 +56,9 @@ namespace Tests
             return f => ((TextEditDialog)f).InputText = text;
         }
 
-        private static Action<Form> Member(string name, string dlid)
+        private static Action<Form> Member(string name, string dlid, string comments = "")
         {
-            return f => { var form = (MemberEditForm)f; form.MemberName = name; form.DLID = dlid; };
+            return f => { var form = (MemberEditForm)f; form.MemberName = name; form.DLID = dlid; form.Comments = comments; };
         }
 
         [Fact]
@@ -113,10 +113,11 @@ namespace Tests
         [Fact]
         public void MembersAreAddedEditedMovedAndDeleted()
         {
-            Ui.Answer(Member("Ann Lee", _tag + "A"), "OK");
+            Ui.Answer(Member("Ann Lee", _tag + "A", "Regular"), "OK");
             Click("imageButtonNewMember");
             Assert.Equal("Ann Lee (DL#" + _tag + "A)", Members.Items[Members.SelectedIndex].ToString());
             Assert.Equal(_tag, _groups.GetGroupNameByLicenceId(_tag + "A"));
+            Assert.Equal("Regular", _groups.LoadByLicenseId(_tag + "A").Comments);
 
             string drawn = null;
             Members.Paint += (s, e) => { if (e.ClipRectangle.IntersectsWith(Members.GetItemRectangle(0))) drawn = Members.Items[0].ToString(); };

@@ -10,7 +10,7 @@ namespace DalviVia.CE.App.Core
 
         /// <summary>
         /// Gives "N/A" only when all three names are masked. Otherwise the format is "First M.
-        /// Last", leaving out empty parts.
+        /// Last", leaving out empty parts and a masked middle name.
         /// </summary>
         public static string GetFullName(this ICard card)
         {
@@ -30,7 +30,7 @@ namespace DalviVia.CE.App.Core
                 {
                     fsName += card.FirstName + " ";
                 }
-                if (!string.IsNullOrEmpty(card.MiddleName))
+                if (!string.IsNullOrEmpty(card.MiddleName) && card.MiddleName != NA)
                 {
                     fsName += card.MiddleName[0] + ". ";
                 }

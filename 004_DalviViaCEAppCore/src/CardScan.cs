@@ -51,7 +51,7 @@ namespace DalviVia.CE.App.Core
         {
             get
             {
-                return !string.IsNullOrEmpty(Card.ID);
+                return Card != null && !string.IsNullOrEmpty(Card.ID);
             }
         }
 

@@ -61,7 +61,7 @@ namespace DalviVia.CE.App.Core
                 return;
             }
 
-            MembersAdapter.UpdateMemberGroup(string.Empty, group.ID, member.ID);
+            MembersAdapter.UpdateMemberGroup(member.Comments, group.ID, member.ID);
         }
 
         public void NewMemberIntoGroup(string name, string licenseId, string comments, string groupName)

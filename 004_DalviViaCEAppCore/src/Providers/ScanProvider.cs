@@ -113,7 +113,7 @@ namespace DalviVia.CE.App.Core.Providers
                            offset = int.Parse(scanT1.Substring(7,2),System.Globalization.NumberStyles.Integer );
                         }
                         catch { }
-                        if (offset > 0 && offset < 26)
+                        if (offset > 0 && offset <= 26)
                         {
                             scanT1 = abc[offset-1] + scanT1.Substring(9, 7);
                         }
@@ -231,8 +231,8 @@ namespace DalviVia.CE.App.Core.Providers
         }
 
         /// <summary>
-        /// Stepping past the last scan enters the hidden state rather than failing. A second call
-        /// then returns false.
+        /// Stepping past the last scan enters the hidden state rather than failing, when hiding is
+        /// enabled; otherwise, and on a second call, it returns false.
         /// </summary>
         public bool MoveNext()
         {
@@ -252,7 +252,7 @@ namespace DalviVia.CE.App.Core.Providers
             if (idx == max)
             {
                 HideScanInfo = true;
-                return true;
+                return HideScanInfo;
             }            
 
             if (idx > max)
