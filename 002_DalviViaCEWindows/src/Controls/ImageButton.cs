@@ -41,8 +41,8 @@ namespace DalviVia.CE.Windows.Controls
             {
                 _bmpOffscreen = new Bitmap(ClientSize.Width, ClientSize.Height);
             }
-            var g = Graphics.FromImage(_bmpOffscreen);
-            Draw(g);
+            using (var g = Graphics.FromImage(_bmpOffscreen))
+                Draw(g);
             e.Graphics.DrawImage(_bmpOffscreen, 0, 0);
             base.OnPaint(e);
         }
@@ -72,6 +72,7 @@ namespace DalviVia.CE.Windows.Controls
                 brushBack = new SolidBrush(Color.LightGray);
             }
             g.FillRectangle(brushBack, ClientRectangle);
+            brushBack.Dispose();
         }
 
         private void DrawImage(Graphics g)
@@ -96,7 +97,8 @@ namespace DalviVia.CE.Windows.Controls
                 var attr = new ImageAttributes();
                 // The image's top-left pixel is made transparent, so that corner colour must be
                 // the image's background.
-                attr.SetColorKey(BackgroundImageColor(image), BackgroundImageColor(image));
+                var key = BackgroundImageColor(image);
+                attr.SetColorKey(key, key);
                 g.DrawImage(image, destRect, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attr);
             }
         }
@@ -110,7 +112,8 @@ namespace DalviVia.CE.Windows.Controls
                 // the pen width is always 1.
                 border.Width -= BorderWidth;
                 border.Height -= BorderWidth;
-                g.DrawRectangle(new Pen(Color.Black), border);
+                using (var pen = new Pen(Color.Black))
+                    g.DrawRectangle(pen, border);
             }
         }
 
@@ -140,8 +143,8 @@ namespace DalviVia.CE.Windows.Controls
 
         private Color BackgroundImageColor(Image image)
         {
-            Bitmap bmp = new Bitmap(image);
-            return bmp.GetPixel(0, 0);
+            using (Bitmap bmp = new Bitmap(image))
+                return bmp.GetPixel(0, 0);
         }
     }
 }

@@ -28,7 +28,8 @@ namespace DalviVia.CE.Windows.Controls
         {
             if (string.IsNullOrEmpty(Text)) return;
             var position = CalculateTextLocation(g, Text, CurrentImage);
-            g.DrawString(Text, Font, new SolidBrush(ForeColor), position.X, position.Y);
+            using (var brush = new SolidBrush(ForeColor))
+                g.DrawString(Text, Font, brush, position.X, position.Y);
         }
 
         /// <summary>

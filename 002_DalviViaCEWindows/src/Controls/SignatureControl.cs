@@ -21,6 +21,12 @@ namespace DalviVia.CE.Windows.Controls {
       get {
         //  Initialise Bitmap (if not initialised)
         if(this._bitmap == null || _bitmap.Width != this.Width || _bitmap.Height != this.Height) {
+          //  Release the previous bitmap's drawing objects and, after a resize, the bitmap
+          if(this._graphics != null) {
+            this._graphics.Dispose();
+            this._pen.Dispose();
+          }
+          if(this._bitmap != null) this._bitmap.Dispose();
           _bitmap = new Bitmap(Width, Height);
 
           using(var g = Graphics.FromImage(_bitmap)) {
@@ -45,6 +51,12 @@ namespace DalviVia.CE.Windows.Controls {
     /// </summary>
     public void Clear() {
       //Initialise the Bitmap and discard old signature
+      if(this._graphics != null) {
+        this._graphics.Dispose();
+        this._graphics = null;
+        this._pen.Dispose();
+      }
+      if(this._bitmap != null) this._bitmap.Dispose();
       this._bitmap = null;
 
       //Trigger a repaint
@@ -110,6 +122,11 @@ namespace DalviVia.CE.Windows.Controls {
     protected override void Dispose(bool disposing) {
       if(disposing && (this.components != null)) {
         this.components.Dispose();
+      }
+      if(disposing && this._bitmap != null) {
+        this._graphics.Dispose();
+        this._pen.Dispose();
+        this._bitmap.Dispose();
       }
       base.Dispose(disposing);
     }

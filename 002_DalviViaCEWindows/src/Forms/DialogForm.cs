@@ -168,7 +168,7 @@ namespace DalviVia.CE.Windows.Forms
             this.ResumeLayout(false);
         }
 
-        [DefaultValue("Dialog Form")]
+        [DefaultValue("Title")]
         public string Title
         {
             get { return this.label1.Text; }
@@ -246,8 +246,8 @@ namespace DalviVia.CE.Windows.Forms
 
         /// <summary>
         /// Moves the input panel to the left edge with its bottom at the larger of the working area
-        /// height and the form height, keeping its height. Example: 320 high, SIP top 214 and
-        /// bottom 294 give top 320 - 294 + 214 = 240.
+        /// height and the form height, keeping its width and height. Example: 320 high, SIP top 214
+        /// and bottom 294 give top 320 - 294 + 214 = 240 and bottom 320.
         /// </summary>
         private void SetSIPLayout()
         {
@@ -255,8 +255,10 @@ namespace DalviVia.CE.Windows.Forms
             if (CoreDllWrapper.SipGetInfo(ref sipInfo))
             {
                 Rectangle rect = Screen.PrimaryScreen.WorkingArea;
+                sipInfo.rcSipRect.right -= sipInfo.rcSipRect.left;
                 sipInfo.rcSipRect.left = 0;
                 sipInfo.rcSipRect.top = Math.Max(rect.Height, this.Height) - sipInfo.rcSipRect.bottom + sipInfo.rcSipRect.top;
+                sipInfo.rcSipRect.bottom = Math.Max(rect.Height, this.Height);
                 CoreDllWrapper.SipSetInfo(ref sipInfo);
             }
         }

@@ -81,8 +81,8 @@ namespace DalviVia.CE.Windows.Forms {
     private void CenterOnScreen() {
       Rectangle screenRectangle = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
       // For example, a working area 240 wide and an image 201 wide give x = 19.
-      Int32 displayX = (screenRectangle.Width - this.Width) / 2;
-      Int32 displayY = (screenRectangle.Height - this.Height) / 2;
+      Int32 displayX = screenRectangle.X + (screenRectangle.Width - this.Width) / 2;
+      Int32 displayY = screenRectangle.Y + (screenRectangle.Height - this.Height) / 2;
       this.Location = new Point(displayX, displayY);
     }
 
