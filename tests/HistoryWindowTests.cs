@@ -115,6 +115,8 @@ namespace Tests
         {
             Settings.Instance.DemographicInfoOnly = true;
             Settings.Instance.MaxExportStringsNum = 7;
+            Database.LicencesAdapter.InsertRow(_tag + "Q", Start, "Guest " + _tag, null, 30, null, "KS", "66601", "Topeka", "1 Main St", "F",
+                "He said \"hi\", twice", null, null, null, null, null, null, null);
             Filter();
             var before = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetExportPath());
             var answered = Ui.Answer("OK");
@@ -124,9 +126,10 @@ namespace Tests
             Assert.Single(answered);
             var file = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetExportPath()).Except(before).Single();
             var lines = File.ReadAllLines(file);
-            Assert.Equal(46, lines.Length);
+            Assert.Equal(47, lines.Length);
             Assert.StartsWith("Number,Time,ExpirationDate,FullName,", lines[0]);
-            Assert.Equal(45, lines.Skip(1).Distinct().Count());
+            Assert.Equal(46, lines.Skip(1).Distinct().Count());
+            Assert.Contains(lines, line => line.Contains(",\"He said \"\"hi\"\", twice\","));
             Assert.All(lines.Skip(1), line => Assert.Equal("N/A", line.Split(',')[3]));
         }
 

@@ -31,9 +31,8 @@ namespace DalviVia.CE.ESeekM310
          // The last Win32 error is read first, before any other call can overwrite it; it only
          // reflects the driver call if the interop declaration sets SetLastError.
          int lastErrorCode = Marshal.GetLastWin32Error();
-         // Both must be nonzero to throw, so a nonzero return code with no last error set passes
-         // silently.
-         if (returnCode != 0 && lastErrorCode != 0)
+         // Any nonzero return code is a failure, whether or not the driver set the last error.
+         if (returnCode != 0)
          {
             throw new System.Exception("EsmGrfMgrWrapper error (" + returnCode + ").");
          }

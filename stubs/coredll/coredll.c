@@ -46,6 +46,14 @@ int ReleaseMutex(void *handle)
     if (fd < 0)
         return 0;
     flock(fd, LOCK_UN);
+    return 1;
+}
+
+int CloseHandle(void *handle)
+{
+    int fd = (int)(intptr_t)handle - 1;
+    if (fd < 0)
+        return 0;
     close(fd);
     return 1;
 }

@@ -69,10 +69,11 @@ namespace DalviVia.CE.Data
                 // A DBNull value becomes an empty field.
                 string val = row[j].ToString();
 
-                // Only values containing a comma are quoted, so "a,b" becomes "\"a,b\"".
-                if (val.IndexOf(',') >= 0)
+                // Values containing a comma, a quote or a line break are quoted, with their quotes
+                // doubled, so "a,b" becomes "\"a,b\"" and "a\"b" becomes "\"a\"\"b\"".
+                if (val.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
                 {
-                    val = string.Format("\"{0}\"", val);
+                    val = string.Format("\"{0}\"", val.Replace("\"", "\"\""));
                 }
                 sb.Append(val);
                 if (j != (row.Table.Columns.Count - 1))

@@ -25,13 +25,14 @@ namespace DalviVia.CE.Threading
         }
 
         /// <summary>
-        /// Releases the mutex once; later calls do nothing.
+        /// Releases the mutex and closes its handle once; later calls do nothing.
         /// </summary>
         public void Dispose()
         {
             if (!disposed)
             {
                 CoreDllWrapper.ReleaseMutex(_mutexHandle);
+                CoreDllWrapper.CloseHandle(_mutexHandle);
                 disposed = true;
             }
         }

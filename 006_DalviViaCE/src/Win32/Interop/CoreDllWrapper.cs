@@ -18,6 +18,9 @@ namespace DalviVia.CE.Win32.Interop
         public static extern bool ReleaseMutex(IntPtr hMutex);
 
         [DllImport(CoreDll, SetLastError = true)]
+        public static extern bool CloseHandle(IntPtr hObject);
+
+        [DllImport(CoreDll, SetLastError = true)]
         public static extern IntPtr GetModuleHandle(IntPtr lpModuleName);
 
         [DllImport(CoreDll, SetLastError = true, CharSet = CharSet.Auto)]

@@ -74,9 +74,8 @@ namespace DalviVia.CE.App.Data
 						"INSERT INTO Info (Version, Upgrade, Time) VALUES (@version,@upgrade,@time)";
 
 					command.Parameters.Add( "@version", info.Version );
-					// A null Upgrade is passed as-is to the parameter; GetAll reads a null back as
-					// empty.
-					command.Parameters.Add( "@upgrade", info.Upgrade );
+					// A null Upgrade is stored as NULL; GetAll reads a null back as empty.
+					command.Parameters.Add( "@upgrade", (object)info.Upgrade ?? DBNull.Value );
 					command.Parameters.Add( "@time", info.Time );
 
 					command.ExecuteNonQuery();

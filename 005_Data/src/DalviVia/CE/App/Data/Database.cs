@@ -342,6 +342,7 @@ namespace DalviVia.CE.App.Data
 					connection.Open();
 
 				UpgradeDatabase(info, connection);
+				connection.Dispose();
 			}
 		}
 
