@@ -48,7 +48,7 @@ namespace DalviVia.CE.Windows
                 throw new InvalidOperationException("Current");
             }
 
-            // Initialize current applicaiton.
+            // Initialize current application.
             Current = this;
         }
 
@@ -181,16 +181,16 @@ namespace DalviVia.CE.Windows
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="EventArgs" /> instance containing the event data.</param>
-        private void OnFromShown(object sender, EventArgs e)
+        private void OnFormShown(object sender, EventArgs e)
         {
             Type windowType = typeof (T);
             // T must declare a public constructor taking (IServiceLocator, Window). Otherwise
             // GetConstructor gives null and the Invoke below fails.
-            ConstructorInfo constructorInfoObj = windowType
+            ConstructorInfo constructor = windowType
                 .GetConstructor(new[] {typeof (IServiceLocator), typeof (Window)});
 
             // The first window gets a null parent window.
-            var window = (Window) constructorInfoObj.Invoke(new object[] {ServiceLocator, null});
+            var window = (Window) constructor.Invoke(new object[] {ServiceLocator, null});
             window.Show();
         }
 
@@ -207,7 +207,7 @@ namespace DalviVia.CE.Windows
 
             var form = windowManager.Display;
             // The first window is created only once the message loop has shown the form.
-            form.Shown += OnFromShown;
+            form.Shown += OnFormShown;
 
             return form;
         }
@@ -241,7 +241,7 @@ namespace DalviVia.CE.Windows
         }
 
         /// <summary>
-        ///     Dispaly instance.
+        ///     Display instance.
         /// </summary>
         public Forms.Form Display { get; private set; }
 

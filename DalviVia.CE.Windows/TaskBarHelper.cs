@@ -9,15 +9,15 @@ namespace DalviVia.CE.Windows {
     /// </summary>
     private const String TaskBarClassName = "HHTaskBar";
 
-    private static void Enable(Boolean bEnable) {
-      IntPtr hTaskBar = CoreDllWrapper.FindWindow(TaskBarClassName, null);
-      if(hTaskBar == IntPtr.Zero) {
+    private static void Enable(Boolean enable) {
+      IntPtr taskBar = CoreDllWrapper.FindWindow(TaskBarClassName, null);
+      if(taskBar == IntPtr.Zero) {
         return;
       }
 
       // 1 shows and 0 hides. Disabling also stops it from taking input while hidden.
-      CoreDllWrapper.ShowWindow(hTaskBar, bEnable ? 1 : 0);
-      CoreDllWrapper.EnableWindow(hTaskBar, bEnable);
+      CoreDllWrapper.ShowWindow(taskBar, enable ? 1 : 0);
+      CoreDllWrapper.EnableWindow(taskBar, enable);
     }
 
     public static void Show() {

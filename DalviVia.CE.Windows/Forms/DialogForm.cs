@@ -18,7 +18,7 @@ namespace DalviVia.CE.Windows.Forms
         private System.Windows.Forms.Panel panelHeader;
         protected System.Windows.Forms.Panel panelContent;
         private System.Windows.Forms.Panel panelSeparator1;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelTitle;
         private System.Windows.Forms.Panel panelSeparator2;
         private System.Windows.Forms.Panel panelTitle;
         private DalviVia.CE.Windows.Controls.ImageButton imageButton;
@@ -48,7 +48,7 @@ namespace DalviVia.CE.Windows.Forms
             this.panelTitle = new System.Windows.Forms.Panel();
             this.panelImageButton = new System.Windows.Forms.Panel();
             this.imageButton = new DalviVia.CE.Windows.Controls.ImageButton();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelTitle = new System.Windows.Forms.Label();
             this.panelSeparator2 = new System.Windows.Forms.Panel();
             this.buttonOK = new System.Windows.Forms.Button();
             this.panelSeparator1 = new System.Windows.Forms.Panel();
@@ -76,7 +76,7 @@ namespace DalviVia.CE.Windows.Forms
             // 
             this.panelTitle.BackColor = System.Drawing.Color.MediumBlue;
             this.panelTitle.Controls.Add(this.panelImageButton);
-            this.panelTitle.Controls.Add(this.label1);
+            this.panelTitle.Controls.Add(this.labelTitle);
             this.panelTitle.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelTitle.Location = new System.Drawing.Point(0, 0);
             this.panelTitle.Name = "panelTitle";
@@ -98,16 +98,16 @@ namespace DalviVia.CE.Windows.Forms
             this.imageButton.Size = new System.Drawing.Size(32, 26);
             this.imageButton.TabIndex = 1;
             // 
-            // label1
+            // labelTitle
             // 
-            this.label1.BackColor = System.Drawing.Color.MediumBlue;
-            this.label1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label1.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
-            this.label1.ForeColor = System.Drawing.Color.White;
-            this.label1.Location = new System.Drawing.Point(0, 4);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(174, 20);
-            this.label1.Text = "Title";
+            this.labelTitle.BackColor = System.Drawing.Color.MediumBlue;
+            this.labelTitle.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.labelTitle.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.labelTitle.ForeColor = System.Drawing.Color.White;
+            this.labelTitle.Location = new System.Drawing.Point(0, 4);
+            this.labelTitle.Name = "labelTitle";
+            this.labelTitle.Size = new System.Drawing.Size(174, 20);
+            this.labelTitle.Text = "Title";
             // 
             // panelSeparator2
             // 
@@ -171,8 +171,8 @@ namespace DalviVia.CE.Windows.Forms
         [DefaultValue("Title")]
         public string Title
         {
-            get { return this.label1.Text; }
-            set { this.label1.Text = value; }
+            get { return this.labelTitle.Text; }
+            set { this.labelTitle.Text = value; }
         }
 
         [DefaultValue(true)]

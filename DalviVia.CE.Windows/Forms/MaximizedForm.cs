@@ -28,15 +28,15 @@ namespace DalviVia.CE.Windows.Forms {
     protected override void OnDeactivate(EventArgs e) {
       base.OnDeactivate(e);
 
-      var procId = System.Diagnostics.Process.GetCurrentProcess().Id;
+      var processId = System.Diagnostics.Process.GetCurrentProcess().Id;
 
-      IntPtr foreGroundWindowHWND = CoreDllWrapper.GetForegroundWindow();
-      UInt32 foreGroundWindowProcessId;
-      CoreDllWrapper.GetWindowThreadProcessId(foreGroundWindowHWND, out foreGroundWindowProcessId);
+      IntPtr foregroundWindow = CoreDllWrapper.GetForegroundWindow();
+      UInt32 foregroundWindowProcessId;
+      CoreDllWrapper.GetWindowThreadProcessId(foregroundWindow, out foregroundWindowProcessId);
 
       // The task bar returns only when the foreground window belongs to another process. Switching
       // between this process's own windows keeps it hidden.
-      if (foreGroundWindowProcessId != procId) {
+      if (foregroundWindowProcessId != processId) {
         _minimized = true;
         TaskBarHelper.Show();
       }
@@ -58,21 +58,21 @@ namespace DalviVia.CE.Windows.Forms {
       TaskBarHelper.Show();
     }
 
-    #region 组件设计器生成的代码
+    #region Component Designer generated code
 
     /// <summary>
-    /// 设计器需要的方法 - 不要用代码编辑器修改
-    /// 此方法的内容。
+    /// Required method for Designer support - do not modify
+    /// the contents of this method with the code editor.
     /// </summary>
     private void InitializeComponent() {
       this.SuspendLayout();
       // 
-      // FakeForm
+      // MaximizedForm
       // 
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
       this.ClientSize = new System.Drawing.Size(240, 294);
       this.MaximizeBox = false;
-      this.Name = "FakeForm";
+      this.Name = "MaximizedForm";
       this.ResumeLayout(false);
 
     }

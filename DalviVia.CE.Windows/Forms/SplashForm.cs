@@ -18,9 +18,9 @@ namespace DalviVia.CE.Windows.Forms {
     private readonly Stopwatch showTimer;
 
     /// <summary>
-    /// 获取显示在窗体中的默认图像。
+    /// Gets the default image shown in the form.
     /// </summary>
-    /// <returns>中用于显示的图像<see cref="T:System.Windows.Forms.PictureBox"/>。</returns>
+    /// <returns>The image to show in the <see cref="T:System.Windows.Forms.PictureBox"/>.</returns>
     public static Image DefaultImage {
       get {
         AssemblySplashImageAttribute imageAttribute = Assembly.GetEntryAssemblyAttribute<AssemblySplashImageAttribute>();

@@ -14,7 +14,7 @@ namespace DalviVia.CE.Windows.Forms
     private System.Windows.Forms.TextBox textBoxInputText;
     private System.Windows.Forms.Button buttonCancel;
     private System.Windows.Forms.Button buttonOK;
-    private Microsoft.WindowsCE.Forms.InputPanel inputPanel1;
+    private Microsoft.WindowsCE.Forms.InputPanel inputPanel;
 
     private bool _inputPanelInitialEnabled;
 
@@ -42,15 +42,15 @@ namespace DalviVia.CE.Windows.Forms
     private void TextEditDialogClosing(object sender, System.ComponentModel.CancelEventArgs e)
     {
       // Restores the state recorded at load, not simply off.
-      this.inputPanel1.Enabled = this._inputPanelInitialEnabled;
+      this.inputPanel.Enabled = this._inputPanelInitialEnabled;
     }
 
     // Remember INPUTPANEL state and show it
     private void TextEditDialogLoad(object sender, System.EventArgs e)
     {
       // Record the state before forcing the panel on.
-      this._inputPanelInitialEnabled = this.inputPanel1.Enabled;
-      this.inputPanel1.Enabled = true;
+      this._inputPanelInitialEnabled = this.inputPanel.Enabled;
+      this.inputPanel.Enabled = true;
 
       // Selecting all lets typing replace a preset InputText.
       this.textBoxInputText.SelectAll();
@@ -103,7 +103,7 @@ namespace DalviVia.CE.Windows.Forms
       this.textBoxInputText = new System.Windows.Forms.TextBox();
       this.buttonCancel = new System.Windows.Forms.Button();
       this.buttonOK = new System.Windows.Forms.Button();
-      this.inputPanel1 = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
+      this.inputPanel = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
       this.SuspendLayout();
       // 
       // labelHint
