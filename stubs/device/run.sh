@@ -5,4 +5,4 @@
 # Then starts the program under Mono.
 root="$(cd "$(dirname "$0")/../.." && pwd)"
 mkdir -p /etc/mono/registry/LocalMachine/init 2>/dev/null
-PATH="$root/stubs/explorer:$PATH" MONO_IOMAP=all FONTCONFIG_FILE="$root/stubs/device/fonts.conf" exec mono "$root/009_VeriScanCEApp/bin/Debug/net48/IdScanner.exe" "$@"
+PATH="$root/stubs/explorer:$PATH" MONO_IOMAP=all FONTCONFIG_FILE="$root/stubs/device/fonts.conf" exec mono "$root/IdScanner/bin/Debug/net48/IdScanner.exe" "$@"
