@@ -8,51 +8,51 @@ namespace DalviVia.CE.ESeekM310.Interop {
     /// </summary>
     public static class EsmGrfMgrWrapper {
         /// <summary>
-        /// Base DLL name.
+        /// DLL name.
         /// </summary>
-        private const string EGM = "EsmGrfMgr.dll";
+        private const string DllName = "EsmGrfMgr.dll";
 
         /// <summary>
         /// Open EsmGrfMgr in normal mode.
         /// </summary>
         /// <param name="hWnd">Handle of window that display realtime image.</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM, SetLastError = true)]
+        [DllImport(DllName, SetLastError = true)]
         public static extern int Egm_Open(IntPtr hWnd);
 
         /// <summary>
         /// Close EsmGrfMgr normal mode.
         /// </summary>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Close();
 
         /// <summary>
         /// Start viewfinder.
         /// </summary>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Run();
 
         /// <summary>
         /// Stop viewfinder.
         /// </summary>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Stop();
 
         /// <summary>
         /// Pause viewfinder. Only preview the last captured image.
         /// </summary>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Pause();
 
         /// <summary>
         /// Capture image.
         /// </summary>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Capture();
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// <param name="szFileName">File name.</param>
         /// <param name="iShow">0 = Does not show image; 1 = Shows image.</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_ShowImage(string szFileName, int iShow);
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// <param name="h">Height of window to be set.</param>
         /// <param name="ratio">Width/height size ratio. 0 = Stretch mode.</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_Size(int x, int y, int w, int h, int ratio);
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// <param name="szFile">File name when saved.</param>
         /// <param name="sLoc">0 = set the client capture path; 1 = set all capture path.</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_File(string szPath, string szFile, int sLoc);
 
         /// <summary>
@@ -92,19 +92,19 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// <param name="mode">Desired LED mode (see EsmdSh.h).</param>
         /// <param name="iMode">Current LED mode (see EsmdSh.h).</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_FlashMode(int mode, ref int iMode);
 
         /// <summary>
         /// Temporarily dormant main thread of capture manager.
         /// </summary>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern void Egm_Suspend();
 
         /// <summary>
         /// Resume thread suspended by calling 'Egm_Suspend()'.
         /// </summary>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern void Egm_Resume();
 
         /// <summary>
@@ -112,14 +112,14 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// </summary>
         /// <param name="iFocus">Focusing mode (see EsmdSh.h).</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_AutoFocus(int iFocus);
 
         /// <summary>
         /// Get detail version of capture manager.
         /// </summary>
         /// <param name="pszVer">Version information string.</param>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern void Egm_MgrVersion(StringBuilder pszVer);
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace DalviVia.CE.ESeekM310.Interop {
         /// <param name="iCurrRes">Current mode. Currently only 0 supported.</param>
         /// <param name="iFlag">0 = Default, 1 = Do not save parameter.</param>
         /// <returns>0 on success, nonzero otherwise.</returns>
-        [DllImport(EGM)]
+        [DllImport(DllName)]
         public static extern int Egm_SetResolution(int iRes, ref int iCurrRes, int iFlag);
     }
 }
