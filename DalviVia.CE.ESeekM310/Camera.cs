@@ -1,13 +1,12 @@
-using System.Runtime.InteropServices;
+using DalviVia.CE.Camera;
 using DalviVia.CE.ESeekM310.Interop;
-using C = DalviVia.CE.Camera;
 
 namespace DalviVia.CE.ESeekM310
 {
    /// <summary>
    /// The main camera interface wrapper
    /// </summary>
-   public sealed class Camera : C.ICamera
+   public sealed class Camera : ICamera
    {
       #region Constructors
 
@@ -28,9 +27,6 @@ namespace DalviVia.CE.ESeekM310
       /// <param name="returnCode">The returnCode provided by the drivers</param>
       void ValidateReturnCode(int returnCode)
       {
-         // The last Win32 error is read first, before any other call can overwrite it; it only
-         // reflects the driver call if the interop declaration sets SetLastError.
-         int lastErrorCode = Marshal.GetLastWin32Error();
          // Any nonzero return code is a failure, whether or not the driver set the last error.
          if (returnCode != 0)
          {
@@ -97,7 +93,7 @@ namespace DalviVia.CE.ESeekM310
       /// <param name="w">The width of the rectangle</param>
       /// <param name="h">The height of the rectangle</param>
       /// <param name="ratio">The aspect ratio</param>
-      public void SetSize(int x, int y, int w, int h, C.AspectRatio ratio)
+      public void SetSize(int x, int y, int w, int h, AspectRatio ratio)
       {
          int returnCode = EsmGrfMgrWrapper.Egm_Size(x, y, w, h, (int) ratio);
          ValidateReturnCode(returnCode);
@@ -109,7 +105,7 @@ namespace DalviVia.CE.ESeekM310
       /// <param name="path">The file path</param>
       /// <param name="file">The file name</param>
       /// <param name="location">The location</param>
-      public void SetFile(string path, string file, C.FileLocation location)
+      public void SetFile(string path, string file, FileLocation location)
       {
          int returnCode = EsmGrfMgrWrapper.Egm_File(path, file, (int) location);
          ValidateReturnCode(returnCode);
@@ -119,14 +115,14 @@ namespace DalviVia.CE.ESeekM310
       /// Sets the flash mode
       /// </summary>
       /// <param name="value">The flash mode to set</param>
-      public void SetFlashMode(C.FlashMode value)
+      public void SetFlashMode(FlashMode value)
       {
          // Mode 4 is passed as a query; the driver writes the current mode into resultMode.
          int resultMode = 0;
          int returnCode = EsmGrfMgrWrapper.Egm_FlashMode(4, ref resultMode);
          // The mode is only written when it differs from the current one, so a matching mode costs
          // one driver call.
-         if (value != (C.FlashMode)resultMode)
+         if (value != (FlashMode)resultMode)
          {
             returnCode = EsmGrfMgrWrapper.Egm_FlashMode((int) value, ref resultMode);
          }
@@ -165,7 +161,7 @@ namespace DalviVia.CE.ESeekM310
       /// Sets the auto focus value
       /// </summary>
       /// <param name="value">The value to set</param>
-      public void SetAutoFocus(C.AutoFocus value)
+      public void SetAutoFocus(AutoFocus value)
       {
          int returnCode = EsmGrfMgrWrapper.Egm_AutoFocus((int) value);
          ValidateReturnCode(returnCode);
@@ -175,13 +171,13 @@ namespace DalviVia.CE.ESeekM310
       /// Sets the resolution
       /// </summary>
       /// <param name="value">The resolution to set</param>
-      public void SetResolution(C.Resolution value)
+      public void SetResolution(Resolution value)
       {
          int resolution = 0;
          // The last argument 0 makes a first call whose reported resolution is compared with the
          // requested one; 1 is only sent on mismatch.
          int returnCode = EsmGrfMgrWrapper.Egm_SetResolution((int) value, ref resolution, 0);
-         if (value != (C.Resolution) resolution)
+         if (value != (Resolution) resolution)
          {
             returnCode = EsmGrfMgrWrapper.Egm_SetResolution((int) value, ref resolution, 1);
          }

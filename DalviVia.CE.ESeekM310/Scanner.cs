@@ -1,13 +1,13 @@
 using System;
 using System.IO.Ports;
-using S = DalviVia.CE.Scanner;
+using DalviVia.CE.Scanner;
 
 namespace DalviVia.CE.ESeekM310
 {
    /// <summary>
    /// Represents the barcode reader of E-Seek M310
    /// </summary>
-   public sealed class Scanner: SerialPort, S.IScanner
+   public sealed class Scanner: SerialPort, IScanner
    {
       #region Constructors
 
@@ -30,7 +30,7 @@ namespace DalviVia.CE.ESeekM310
          {
             // Any failure while configuring or opening surfaces as ScannerException with the
             // original as inner exception.
-            throw new S.ScannerException("Cannot open COM port", ex);
+            throw new ScannerException("Cannot open COM port", ex);
          }
       }
 
@@ -50,7 +50,7 @@ namespace DalviVia.CE.ESeekM310
       /// <summary>
       /// Closes the port
       /// </summary>
-      void S.IScanner.Close()
+      void IScanner.Close()
       {
          // The explicit IScanner members wrap port exceptions in ScannerException so callers catch
          // a single type.
@@ -60,14 +60,14 @@ namespace DalviVia.CE.ESeekM310
          }
          catch (Exception ex)
          {
-            throw new S.ScannerException("Cannot close COM port", ex);
+            throw new ScannerException("Cannot close COM port", ex);
          }
       }
       
       /// <summary>
       /// Checks the number of bytes that exists in the read buffer
       /// </summary>
-      int S.IScanner.BytesToRead
+      int IScanner.BytesToRead
       {
          get 
          { 
@@ -78,7 +78,7 @@ namespace DalviVia.CE.ESeekM310
             }
             catch (Exception ex)
             {
-               throw new S.ScannerException("Cannot check read buffer", ex);
+               throw new ScannerException("Cannot check read buffer", ex);
             }
          }
       }
@@ -87,7 +87,7 @@ namespace DalviVia.CE.ESeekM310
       /// Reads the existing content of the buffer
       /// </summary>
       /// <returns>Returns string</returns>
-      string S.IScanner.ReadExisting()
+      string IScanner.ReadExisting()
       {
             try
             {
@@ -97,7 +97,7 @@ namespace DalviVia.CE.ESeekM310
             }
             catch (Exception ex)
             {
-               throw new S.ScannerException("Cannot read text", ex);
+               throw new ScannerException("Cannot read text", ex);
             }
          }
       #endregion
