@@ -22,12 +22,12 @@ namespace DalviVia.CE
                                                     BindingFlags.Static);
 
             // Values appear in field declaration order, one entry per named member.
-            Array retval = Array.CreateInstance(enumType, fields.Length);
-            for (int i = 0; i < retval.Length; i++)
+            Array values = Array.CreateInstance(enumType, fields.Length);
+            for (int i = 0; i < values.Length; i++)
             {
-                retval.SetValue(fields[i].GetValue(obj), i);
+                values.SetValue(fields[i].GetValue(obj), i);
             }
-            return retval;
+            return values;
         }
     }
 }

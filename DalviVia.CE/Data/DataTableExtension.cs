@@ -4,26 +4,26 @@ using System.IO;
 namespace DalviVia.CE.Data
 {
     /// <summary>
-    /// Extension wrappers that export a whole table through ExportToCvs.
+    /// Extension wrappers that export a whole table through CsvExport.
     /// </summary>
     public static class DataTableExtension
     {
-        public static void ExportHeaderToCVS(this DataTable table, StreamWriter writer)
+        public static void ExportHeaderToCsv(this DataTable table, StreamWriter writer)
         {
-            ExportToCvs.ExportHeader(table, writer);
+            CsvExport.ExportHeader(table, writer);
         }
 
         public static string GetExportHeaderString(this DataTable table)
         {
-            return ExportToCvs.GetExportHeaderString(table);
+            return CsvExport.GetExportHeaderString(table);
         }
 
         /// <summary>
-        /// Writes all rows without the header; call ExportHeaderToCVS first for one.
+        /// Writes all rows without the header; call ExportHeaderToCsv first for one.
         /// </summary>
-        public static void ExportToCVS(this DataTable table, StreamWriter writer)
+        public static void ExportToCsv(this DataTable table, StreamWriter writer)
         {
-            ExportToCvs.Export(table, writer);
+            CsvExport.Export(table, writer);
         }
     }
 }

@@ -18,12 +18,12 @@ namespace DalviVia.CE.Drawing
             try
             {
                 Bitmap bitmap = new Bitmap(icon.Width, icon.Height);
-                Graphics graph = Graphics.FromImage(bitmap);
+                Graphics graphics = Graphics.FromImage(bitmap);
                 // Clearing to transparent keeps areas the icon leaves undrawn from showing
                 // garbage.
-                graph.Clear(Color.Transparent);
-                graph.DrawIcon(icon, 0, 0);
-                graph.Dispose();
+                graphics.Clear(Color.Transparent);
+                graphics.DrawIcon(icon, 0, 0);
+                graphics.Dispose();
                 return bitmap;
             }
             catch (Exception)

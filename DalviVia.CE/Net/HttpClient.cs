@@ -10,7 +10,7 @@ namespace DalviVia.CE.Net
         /// <summary>
         /// Accepts a certificate only when the reported problem code is zero.
         /// </summary>
-        public class AllowAllPolicy : ICertificatePolicy
+        public class ValidCertificatePolicy : ICertificatePolicy
         {
             public bool CheckValidationResult(ServicePoint sp, System.Security.Cryptography.X509Certificates.X509Certificate cert, WebRequest req, int problem)
             {
@@ -90,7 +90,7 @@ namespace DalviVia.CE.Net
         public static string MakeRequest(string url, string dataString, string contentType, string accept, string method)
         {
             // Replaces the process-wide certificate policy on every request.
-            ServicePointManager.CertificatePolicy = new AllowAllPolicy();
+            ServicePointManager.CertificatePolicy = new ValidCertificatePolicy();
 
             var request = WebRequest.Create(new Uri(url)) as HttpWebRequest;
 

@@ -7,7 +7,7 @@ namespace DalviVia.CE.Threading
     public sealed class NamedMutex : IDisposable
     {
         private readonly IntPtr _mutexHandle;
-        private bool disposed;
+        private bool _disposed;
         private const long ErrorAlreadyExists = 183;
 
 
@@ -19,9 +19,9 @@ namespace DalviVia.CE.Threading
             _mutexHandle = CoreDllWrapper.CreateMutex(IntPtr.Zero, true, name);
             // Must be read immediately after CreateMutex, before any other call can overwrite the
             // last error.
-            var er = Marshal.GetLastWin32Error();
+            var lastError = Marshal.GetLastWin32Error();
             // createdNew is false only when the error is 183; any other error still counts as new.
-            createdNew = er != ErrorAlreadyExists;
+            createdNew = lastError != ErrorAlreadyExists;
         }
 
         /// <summary>
@@ -29,11 +29,11 @@ namespace DalviVia.CE.Threading
         /// </summary>
         public void Dispose()
         {
-            if (!disposed)
+            if (!_disposed)
             {
                 CoreDllWrapper.ReleaseMutex(_mutexHandle);
                 CoreDllWrapper.CloseHandle(_mutexHandle);
-                disposed = true;
+                _disposed = true;
             }
         }
     }

@@ -7,7 +7,7 @@ namespace DalviVia.CE.Data
     /// <summary>
     /// Writes table headers and rows as comma-separated text.
     /// </summary>
-    public static class ExportToCvs
+    public static class CsvExport
     {
         static char separator = ',';
 
