@@ -43,7 +43,7 @@ namespace DalviVia.CE.App.Core
         /// A history row holds the whole name in one field, so it goes into the first name and the
         /// middle and last names stay null.
         /// </summary>
-        public Card(LisencesDataSet.HistoryRow card)
+        public Card(LicensesDataSet.HistoryRow card)
         {
             if (card == null)
             {

@@ -3,7 +3,7 @@ namespace DalviVia.CE.App.Core
     using DalviVia.CE.App.Data;
     using System;
     using System.Linq;
-    using DalviVia.CE.App.Data.LisencesDataSetTableAdapters;
+    using DalviVia.CE.App.Data.LicensesDataSetTableAdapters;
     using System.IO;
 
     /// <summary>
@@ -24,7 +24,7 @@ namespace DalviVia.CE.App.Core
 
         public HistoryTableAdapter Adapter
         {
-            get { return DalviVia.CE.App.Data.Database.LicencesAdapter; }
+            get { return DalviVia.CE.App.Data.Database.HistoryAdapter; }
         }
 
         public LicensesTableAdapter LicensesListAdapter
@@ -117,12 +117,12 @@ namespace DalviVia.CE.App.Core
             return filePath;
         }
 
-        public LisencesDataSet.HistoryDataTable GetAll()
+        public LicensesDataSet.HistoryDataTable GetAll()
         {
             return this.Adapter.GetData();
         }
 
-        public LisencesDataSet.HistoryDataTable Get(DateTime from, DateTime to)
+        public LicensesDataSet.HistoryDataTable Get(DateTime from, DateTime to)
         {
             return this.Adapter.GetDataByTimeConstraints(from, to);
         }
@@ -137,7 +137,7 @@ namespace DalviVia.CE.App.Core
             this.Adapter.ClearBefore(to);
         }
 
-        public LisencesDataSet.HistoryDataTable Get(string cardId, DateTime from, DateTime to)
+        public LicensesDataSet.HistoryDataTable Get(string cardId, DateTime from, DateTime to)
         {
             return this.Adapter.GetDataByNumberAndTimeConstraints(cardId, from, to);
         }
@@ -152,16 +152,16 @@ namespace DalviVia.CE.App.Core
             return this.Adapter.CountByNumber(cardId);
         }
 
-        public LisencesDataSet.HistoryDataTable GetLast(string cardId, DateTime from, DateTime to)
+        public LicensesDataSet.HistoryDataTable GetLast(string cardId, DateTime from, DateTime to)
         {
             return this.Adapter.GetLastDataByNumberAndTimeConstraints(cardId, from, to);
         }
-        public LisencesDataSet.HistoryDataTable GetLast(string cardId)
+        public LicensesDataSet.HistoryDataTable GetLast(string cardId)
         {
             return this.Adapter.GetLastDataByNumber(cardId);
         }
 
-        public LisencesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code)
+        public LicensesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code)
         {
             return this.LicensesListAdapter.GetDataByLicense(CardNumber, Code);
         }

@@ -11,20 +11,20 @@ namespace DalviVia.CE.App.Core
     {
         void Add(ICard card);
 
-        LisencesDataSet.HistoryDataTable GetAll();
+        LicensesDataSet.HistoryDataTable GetAll();
 
-        LisencesDataSet.HistoryDataTable Get(DateTime from, DateTime to);
+        LicensesDataSet.HistoryDataTable Get(DateTime from, DateTime to);
 
         void Clear();
 
         void ClearBefore(DateTime to);
 
-        LisencesDataSet.HistoryDataTable Get(string cardID, DateTime from, DateTime to);
+        LicensesDataSet.HistoryDataTable Get(string cardID, DateTime from, DateTime to);
 
-        LisencesDataSet.HistoryDataTable GetLast(string cardID, DateTime from, DateTime to);
-        LisencesDataSet.HistoryDataTable GetLast(string cardID);
+        LicensesDataSet.HistoryDataTable GetLast(string cardID, DateTime from, DateTime to);
+        LicensesDataSet.HistoryDataTable GetLast(string cardID);
 
-        LisencesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code);
+        LicensesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code);
 
         void UpdateClientContact(string Number, string Code, string Phone, string Email);
 

@@ -76,11 +76,11 @@ namespace DalviVia.CE.App.Data
 
 		private static Database _licenses;
 		private static Database _groups;
-		private static LisencesDataSetTableAdapters.HistoryTableAdapter _licensesAdapter;
+		private static LicensesDataSetTableAdapters.HistoryTableAdapter _historyAdapter;
 		private static GroupsDataSetTableAdapters.GroupsTableAdapter _groupsAdapter;
 		private static GroupsDataSetTableAdapters.MembersTableAdapter _membersAdapter;
-		private static LisencesDataSetTableAdapters.LicensesTableAdapter __licensesListAdapter;
-		private static GroupsDataSetTableAdapters.AlertsTableAdapter __alertsListAdapter;
+		private static LicensesDataSetTableAdapters.LicensesTableAdapter _licensesListAdapter;
+		private static GroupsDataSetTableAdapters.AlertsTableAdapter _alertsListAdapter;
 
 		#endregion
 
@@ -118,23 +118,23 @@ namespace DalviVia.CE.App.Data
 		#endregion
 
 
-		#region Public Protperties
+		#region Table Adapters
 
 		/// <summary>
 		/// Each adapter is created lazily and bound to the shared singleton connection, so first
 		/// use opens that database file.
 		/// </summary>
-		public static LisencesDataSetTableAdapters.LicensesTableAdapter LicencesListAdapter
+		public static LicensesDataSetTableAdapters.LicensesTableAdapter LicencesListAdapter
 		{
 			get
 			{
-				if (__licensesListAdapter == null)
+				if (_licensesListAdapter == null)
 				{
-					__licensesListAdapter = new LisencesDataSetTableAdapters.LicensesTableAdapter();
-					__licensesListAdapter.Connection = Licenses._connection;
+					_licensesListAdapter = new LicensesDataSetTableAdapters.LicensesTableAdapter();
+					_licensesListAdapter.Connection = Licenses._connection;
 				}
 
-				return __licensesListAdapter;
+				return _licensesListAdapter;
 			}
 		}
 
@@ -142,27 +142,27 @@ namespace DalviVia.CE.App.Data
 		{
 			get
 			{
-				if (__alertsListAdapter == null)
+				if (_alertsListAdapter == null)
 				{
-					__alertsListAdapter = new GroupsDataSetTableAdapters.AlertsTableAdapter();
-					__alertsListAdapter.Connection = Groups._connection;
+					_alertsListAdapter = new GroupsDataSetTableAdapters.AlertsTableAdapter();
+					_alertsListAdapter.Connection = Groups._connection;
 				}
 
-				return __alertsListAdapter;
+				return _alertsListAdapter;
 			}
 		}
 
-		public static LisencesDataSetTableAdapters.HistoryTableAdapter LicencesAdapter
+		public static LicensesDataSetTableAdapters.HistoryTableAdapter HistoryAdapter
 		{
 			get
 			{
-				if (_licensesAdapter == null)
+				if (_historyAdapter == null)
 				{
-					_licensesAdapter = new LisencesDataSetTableAdapters.HistoryTableAdapter();
-					_licensesAdapter.Connection = Database.Licenses._connection;
+					_historyAdapter = new LicensesDataSetTableAdapters.HistoryTableAdapter();
+					_historyAdapter.Connection = Database.Licenses._connection;
 				}
 
-				return _licensesAdapter;
+				return _historyAdapter;
 			}
 		}
 
@@ -271,8 +271,8 @@ namespace DalviVia.CE.App.Data
 		{
 			var regex = new Regex(@"^/\*.*Version:[ ]*(?<Version>\d+\.\d+\.\d+).*\*/$");
 
-			var assambly = System.Reflection.Assembly.GetExecutingAssembly();
-			using (var stream = assambly.GetManifestResourceStream(resourceName))
+			var assembly = System.Reflection.Assembly.GetExecutingAssembly();
+			using (var stream = assembly.GetManifestResourceStream(resourceName))
 			using (var reader = new System.IO.StreamReader(stream))
 			{
 				Version version = null;
@@ -346,7 +346,7 @@ namespace DalviVia.CE.App.Data
 			}
 		}
 
-		// Private Constructos
+		// Private Constructor
 		private Database(DatabaseInfo info)
 		{
 			string dataPath = Application.GetDataPath();
@@ -572,14 +572,14 @@ namespace DalviVia.CE.App.Data
 		/// Copies each membership from Relations into Members.GroupID. When a member has several
 		/// groups, the row processed last wins.
 		/// </summary>
-		private static void FillMembersGroup(SqlCeConnection Connection)
+		private static void FillMembersGroup(SqlCeConnection connection)
 		{
 			using (var dialog = new UpdateDatabaseDialog())
 			{
 				dialog.Show();
 				dialog.Refresh();
 
-				using (var getMemberships = Connection.CreateCommand())
+				using (var getMemberships = connection.CreateCommand())
 				{
 					getMemberships.CommandText = "SELECT DISTINCT MemberID, GroupID FROM Relations";
 					var adapter = new System.Data.SqlServerCe.SqlCeDataAdapter(getMemberships);
@@ -592,7 +592,7 @@ namespace DalviVia.CE.App.Data
 						long memberId = Convert.ToInt64(row["MemberID"]);
 						long groupId = Convert.ToInt64(row["GroupID"]);
 
-						using (var update = new System.Data.SqlServerCe.SqlCeCommand("UPDATE Members SET GroupID = @GroupID WHERE ID = @MemberID", Connection))
+						using (var update = new System.Data.SqlServerCe.SqlCeCommand("UPDATE Members SET GroupID = @GroupID WHERE ID = @MemberID", connection))
 						{
 							update.Parameters.Add("@MemberID", System.Data.SqlDbType.BigInt).Value = memberId;
 							update.Parameters.Add("@GroupID", System.Data.SqlDbType.BigInt).Value = groupId;
@@ -610,14 +610,14 @@ namespace DalviVia.CE.App.Data
 		/// LastVisitDate come from that pair's most recent History row, or are null when it has
 		/// none.
 		/// </summary>
-		private static void FillLicensesTable(SqlCeConnection Connection)
+		private static void FillLicensesTable(SqlCeConnection connection)
 		{
 			using (var dialog = new UpdateDatabaseDialog())
 			{
 				dialog.Show();
 				dialog.Refresh();
 
-				using (var getLicenses = Connection.CreateCommand())
+				using (var getLicenses = connection.CreateCommand())
 				{
 					getLicenses.CommandText = "SELECT DISTINCT Number, JurisdictionCode FROM History";
 					var adapter = new System.Data.SqlServerCe.SqlCeDataAdapter(getLicenses);
@@ -640,7 +640,7 @@ namespace DalviVia.CE.App.Data
 						var history = new System.Data.DataTable();
 						adapter.Fill(history);
 
-						using (var insert = new System.Data.SqlServerCe.SqlCeCommand("INSERT INTO Licenses (Number, JurisdictionCode, Phone, Email, LastVisitDate) VALUES (@Number, @JurisdictionCode, @Phone, @Email, @LastVisitDate)", Connection))
+						using (var insert = new System.Data.SqlServerCe.SqlCeCommand("INSERT INTO Licenses (Number, JurisdictionCode, Phone, Email, LastVisitDate) VALUES (@Number, @JurisdictionCode, @Phone, @Email, @LastVisitDate)", connection))
 						{
 							insert.Parameters.Add("@Number", System.Data.SqlDbType.NVarChar, 30).Value = number;
 							insert.Parameters.Add("@JurisdictionCode", System.Data.SqlDbType.NVarChar, 30).Value = code;

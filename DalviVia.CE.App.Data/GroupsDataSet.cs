@@ -242,7 +242,7 @@ namespace DalviVia.CE.App.Data.GroupsDataSetTableAdapters
 				"@FirstName", firstName, "@LastName", lastName, "@TypeID", typeId);
 		}
 
-		public int Update1(string firstName, string lastName, int typeId, long id)
+		public int Update(string firstName, string lastName, int typeId, long id)
 		{
 			return Execute("UPDATE Alerts SET FirstName = @FirstName, LastName = @LastName, TypeID = @TypeID WHERE ID = @ID",
 				"@FirstName", firstName, "@LastName", lastName, "@TypeID", typeId, "@ID", id);

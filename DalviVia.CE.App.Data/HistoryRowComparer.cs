@@ -9,14 +9,14 @@ namespace DalviVia.CE.App.Data
     /// Treats two history rows as the same record when both their number and their jurisdiction
     /// code match.
     /// </summary>
-    public class HistoryRowComparer : IEqualityComparer<LisencesDataSet.HistoryRow>
+    public class HistoryRowComparer : IEqualityComparer<LicensesDataSet.HistoryRow>
     {
-        public bool Equals(LisencesDataSet.HistoryRow x, LisencesDataSet.HistoryRow y)
+        public bool Equals(LicensesDataSet.HistoryRow x, LicensesDataSet.HistoryRow y)
         {
             return x.Number.Equals(y.Number) && x.JurisdictionCode.Equals(y.JurisdictionCode);
         }
 
-        public int GetHashCode(LisencesDataSet.HistoryRow obj)
+        public int GetHashCode(LicensesDataSet.HistoryRow obj)
         {
             // The hash uses the same two fields as Equals, so rows that are equal always land in
             // the same bucket.

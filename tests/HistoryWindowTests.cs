@@ -25,7 +25,7 @@ namespace Tests
             Assert.NotNull(DataFolder.Path);
             for (int i = 0; i < 45; i++)
             {
-                Database.LicencesAdapter.InsertRow(_tag + i, Start.AddHours(i), "Guest " + _tag, null, 30, null, "KS", "66601", "Topeka", i + " Main St", "F",
+                Database.HistoryAdapter.InsertRow(_tag + i, Start.AddHours(i), "Guest " + _tag, null, 30, null, "KS", "66601", "Topeka", i + " Main St", "F",
                     null, null, null, null, null, null, null, null);
             }
             _manager = (WindowManager)DataFolder.Resolve<DalviVia.CE.Windows.IWindowManager>();
@@ -56,7 +56,7 @@ namespace Tests
         [Fact]
         public void PagesOfTwentyWithFirstPrevNextLast()
         {
-            int total = Database.LicencesAdapter.Count(), pages = (total + 19) / 20;
+            int total = Database.HistoryAdapter.Count(), pages = (total + 19) / 20;
             Assert.Equal("1/" + pages, Ui.Find<Label>(_window, "labelPosition").Text);
             Assert.Equal(20, Grid(_window).Rows.Count);
             Assert.False(Ui.Find<Control>(_window, "buttonPrev").Enabled);
@@ -115,7 +115,7 @@ namespace Tests
         {
             Settings.Instance.DemographicInfoOnly = true;
             Settings.Instance.MaxExportStringsNum = 7;
-            Database.LicencesAdapter.InsertRow(_tag + "Q", Start, "Guest " + _tag, null, 30, null, "KS", "66601", "Topeka", "1 Main St", "F",
+            Database.HistoryAdapter.InsertRow(_tag + "Q", Start, "Guest " + _tag, null, 30, null, "KS", "66601", "Topeka", "1 Main St", "F",
                 "He said \"hi\", twice", null, null, null, null, null, null, null);
             Filter();
             var before = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetExportPath());
@@ -146,7 +146,7 @@ namespace Tests
 
             Ui.Answer(new Action<Form>(f => ((SimpleCommentForm)f).Comments = "row comment"), "OK");
             Ui.Call(_window, "menuItemComments_Click", null, EventArgs.Empty);
-            Assert.Equal("row comment", Database.LicencesAdapter.GetLastDataByNumber(number)[0].Comments);
+            Assert.Equal("row comment", Database.HistoryAdapter.GetLastDataByNumber(number)[0].Comments);
             Assert.False(((MenuItem)_window.GetType().GetField("menuItemPicture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_window)).Enabled);
 
             press();
@@ -158,14 +158,14 @@ namespace Tests
         [Fact]
         public void ClearAsksThenEmptiesTheHistoryAndExportSaysItIsEmpty()
         {
-            int count = Database.LicencesAdapter.Count();
+            int count = Database.HistoryAdapter.Count();
             Ui.Answer("No");
             Ui.Click(Ui.Find<Control>(_window, "buttonClear"));
-            Assert.Equal(count, Database.LicencesAdapter.Count());
+            Assert.Equal(count, Database.HistoryAdapter.Count());
 
             Ui.Answer("Yes");
             Ui.Click(Ui.Find<Control>(_window, "buttonClear"));
-            Assert.Equal(0, Database.LicencesAdapter.Count());
+            Assert.Equal(0, Database.HistoryAdapter.Count());
 
             var before = Directory.GetFiles(DalviVia.CE.App.Data.Application.GetExportPath());
             var answered = Ui.Answer("OK");

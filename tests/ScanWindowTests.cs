@@ -274,7 +274,7 @@ namespace Tests
             Settings.Instance.ClearLog = true;
             Settings.Instance.ClearLogDays = 2;
             foreach (var days in new[] { -3, -1 })
-                Database.LicencesAdapter.InsertRow(_id, DateTime.Now.Date.AddDays(days), "Old Guest", null, null, null, "KS", null, null, null, null, null, null, null, null, null, null, null, null);
+                Database.HistoryAdapter.InsertRow(_id, DateTime.Now.Date.AddDays(days), "Old Guest", null, null, null, "KS", null, null, null, null, null, null, null, null, null, null, null, null);
             typeof(ScanWindow).GetField("_firstShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             Open();
             Assert.Equal(1, Repository.Count(_id));

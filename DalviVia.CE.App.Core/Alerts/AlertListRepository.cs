@@ -81,7 +81,7 @@ namespace DalviVia.CE.App.Core.Alerts
                 {
                     if (alert.ID != null)
                     {
-                        Adapter.Update1(alert.FirstName, alert.LastName, typeId.Value, alert.ID.Value);
+                        Adapter.Update(alert.FirstName, alert.LastName, typeId.Value, alert.ID.Value);
                     }
                     else
                     {

@@ -34,9 +34,9 @@ namespace DalviVia.CE.App.History
 
         #region Entities
 
-        public Data.LisencesDataSetTableAdapters.HistoryTableAdapter LicencesAdapter
+        public Data.LicensesDataSetTableAdapters.HistoryTableAdapter HistoryAdapter
         {
-            get { return Database.LicencesAdapter; }
+            get { return Database.HistoryAdapter; }
         }
 
         public Data.GroupsDataSetTableAdapters.GroupsTableAdapter GroupsAdapter
@@ -57,7 +57,7 @@ namespace DalviVia.CE.App.History
         internal HistoryDataSet.HistoryDataTable Get( int offset, int count, string searchString)
         {
             var result = new HistoryDataSet.HistoryDataTable( );
-            var table = LicencesAdapter.GetData( offset, count, searchString );
+            var table = HistoryAdapter.GetData( offset, count, searchString );
             FillTable(result, table);
             return result;
         }
@@ -66,17 +66,17 @@ namespace DalviVia.CE.App.History
         {
             // The returned row is never added to its table, so callers get a detached row.
             var result = new HistoryDataSet.HistoryDataTable().NewHistoryRow();
-            var dataTable = new LisencesDataSet.HistoryDataTable();
+            var dataTable = new LicensesDataSet.HistoryDataTable();
             var anotherRow = dataTable.NewHistoryRow();
             // A false result means no match, and the caller gets null instead of an empty row.
-            if (!LicencesAdapter.GetDataRow(anotherRow, searchString))
+            if (!HistoryAdapter.GetDataRow(anotherRow, searchString))
                 return null;
             return FillRow(anotherRow, result);
         }
 
-        private void FillTable(HistoryDataSet.HistoryDataTable result, LisencesDataSet.HistoryDataTable table)
+        private void FillTable(HistoryDataSet.HistoryDataTable result, LicensesDataSet.HistoryDataTable table)
         {
-            foreach (LisencesDataSet.HistoryRow row in table.Rows)
+            foreach (LicensesDataSet.HistoryRow row in table.Rows)
             {
                 var currentRow = result.NewHistoryRow( );
                 FillRow(row, currentRow);
@@ -84,7 +84,7 @@ namespace DalviVia.CE.App.History
             }
         }
 
-        private HistoryDataSet.HistoryRow FillRow(LisencesDataSet.HistoryRow row, HistoryDataSet.HistoryRow currentRow)
+        private HistoryDataSet.HistoryRow FillRow(LicensesDataSet.HistoryRow row, HistoryDataSet.HistoryRow currentRow)
         {
             // Copies only the columns whose names exist in both tables, so extra source columns
             // are dropped and target-only columns keep their defaults until the group data below
@@ -115,7 +115,7 @@ namespace DalviVia.CE.App.History
 
         public string GetFileNameById(int id)
         {
-            return LicencesAdapter.GetFileName(id);
+            return HistoryAdapter.GetFileName(id);
         }
 
         private Group GetGroupByLicenseId( string licenseId )
@@ -143,7 +143,7 @@ namespace DalviVia.CE.App.History
         internal HistoryDataSet.HistoryDataTable Get(DateTime from, DateTime to)
         {
             var result = new HistoryDataSet.HistoryDataTable( );
-            var table = LicencesAdapter.GetDataByTimeConstraints( from, to );
+            var table = HistoryAdapter.GetDataByTimeConstraints( from, to );
             FillTable( result, table );
             return result;
         }

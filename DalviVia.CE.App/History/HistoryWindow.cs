@@ -688,7 +688,7 @@ namespace DalviVia.CE.App.History
                 // The export walks rows one at a time through GetRow with the current filter. It
                 // stops early if GetRow returns null, and a fetch error ends it with the failure
                 // message.
-                int count = repo.LicencesAdapter.Count(SearchString);
+                int count = repo.HistoryAdapter.Count(SearchString);
                 if (count <= 0)
                 {
                     MessageWindow.Show(this, "History is empty");
@@ -782,7 +782,7 @@ namespace DalviVia.CE.App.History
 
 		private int GetCount()
 		{
-			int count = HistoryRepository.LicencesAdapter.Count(SearchString);
+			int count = HistoryRepository.HistoryAdapter.Count(SearchString);
 			return count;
 		}
 
@@ -858,7 +858,7 @@ namespace DalviVia.CE.App.History
                     // Looks up the stored record by Number and an exact Time match, then edits the
                     // first result. The comment is saved and the grid is refreshed only when the
                     // dialog returns OK.
-                    var cachedGuids = HistoryRepository.LicencesAdapter.GetLastDataByNumberAndTimeConstraints(
+                    var cachedGuids = HistoryRepository.HistoryAdapter.GetLastDataByNumberAndTimeConstraints(
                         Convert.ToString(table.Rows[0]["Number"]), dateTime, dateTime);
                     commentForm.Comments = cachedGuids[0].IsCommentsNull() ? null : cachedGuids[0].Comments;
                     commentForm.WindowState = FormWindowState.Maximized;
@@ -866,7 +866,7 @@ namespace DalviVia.CE.App.History
                     if (dialogResult == DialogResult.OK)
                     {
                         cachedGuids[0].Comments = commentForm.Comments;
-                        if (Repository != null) HistoryRepository.LicencesAdapter.Update(cachedGuids[0]);
+                        if (Repository != null) HistoryRepository.HistoryAdapter.Update(cachedGuids[0]);
                         UpdateGrid();
                    }
                 }

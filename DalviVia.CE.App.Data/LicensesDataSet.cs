@@ -6,7 +6,7 @@ namespace DalviVia.CE.App.Data
 	/// <summary>
 	/// The licences database: the visit history and the clients' contacts.
 	/// </summary>
-	public class LisencesDataSet : DataSet
+	public class LicensesDataSet : DataSet
 	{
 		public class HistoryDataTable : TypedTable<HistoryRow>
 		{
@@ -76,9 +76,9 @@ namespace DalviVia.CE.App.Data
 	}
 }
 
-namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
+namespace DalviVia.CE.App.Data.LicensesDataSetTableAdapters
 {
-	using HistoryDataTable = LisencesDataSet.HistoryDataTable;
+	using HistoryDataTable = LicensesDataSet.HistoryDataTable;
 
 	public class HistoryTableAdapter : TableAdapter
 	{
@@ -134,7 +134,7 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 		/// <summary>
 		/// Fills row with the next matching row on each call; false when there are no more.
 		/// </summary>
-		public bool GetDataRow(LisencesDataSet.HistoryRow row, string search)
+		public bool GetDataRow(LicensesDataSet.HistoryRow row, string search)
 		{
 			var table = GetData(_rowOffset, 1, search);
 			if (table.Count == 0)
@@ -216,7 +216,7 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 		/// <summary>
 		/// Writes a row's comments back.
 		/// </summary>
-		public int Update(LisencesDataSet.HistoryRow row)
+		public int Update(LicensesDataSet.HistoryRow row)
 		{
 			return Execute("UPDATE History SET Comments = @Comments WHERE ID = @ID", "@Comments", row["Comments"], "@ID", row.ID);
 		}
@@ -224,9 +224,9 @@ namespace DalviVia.CE.App.Data.LisencesDataSetTableAdapters
 
 	public class LicensesTableAdapter : TableAdapter
 	{
-		public LisencesDataSet.LicensesDataTable GetDataByLicense(string number, string code)
+		public LicensesDataSet.LicensesDataTable GetDataByLicense(string number, string code)
 		{
-			return Fill(new LisencesDataSet.LicensesDataTable(), "SELECT * FROM Licenses WHERE Number = @Number AND JurisdictionCode = @Code",
+			return Fill(new LicensesDataSet.LicensesDataTable(), "SELECT * FROM Licenses WHERE Number = @Number AND JurisdictionCode = @Code",
 				"@Number", number, "@Code", code);
 		}
 
