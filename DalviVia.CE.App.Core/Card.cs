@@ -66,11 +66,11 @@ namespace DalviVia.CE.App.Core
         /// Used for a short member ID. Missing text fields are empty and the dates are null, so age
         /// checks return -1.
         /// </summary>
-        public Card(string DLID, string FullName)
+        public Card(string dlid, string fullName)
         {
-            this.firstNameInternal = FullName;
+            this.firstNameInternal = fullName;
             this.address1Internal = "";
-            this._idInternal = DLID;
+            this._idInternal = dlid;
             this.birthDate = null;
             this.expirationDate = null;
             this.gender = "";
@@ -90,7 +90,7 @@ namespace DalviVia.CE.App.Core
             {
                 try
                 {
-                    return (ISecurityContext)DalviVia.CE.Windows.Application.Current.ServiceLocator.Resolve<DalviVia.CE.App.Core.ISecurityContext>();
+                    return DalviVia.CE.Windows.Application.Current.ServiceLocator.Resolve<ISecurityContext>();
                 }
                 catch
                 {
@@ -120,7 +120,7 @@ namespace DalviVia.CE.App.Core
                 this._encoder = new HexXor();
             }
 
-            return this._encoder.Encrypt(id) + "$00";
+            return this._encoder.Encrypt(id) + CardExtension.EncryptPostfix;
         }
 
         private HexXor _encoder;

@@ -19,28 +19,28 @@ namespace DalviVia.CE.App.Core
                 return string.Empty;
             }
 
-            string fsName = string.Empty;
+            string fullName = string.Empty;
             if (card.FirstName==NA && card.MiddleName==NA && card.LastName==NA)
             {
-                fsName= NA;
+                fullName= NA;
             }
             else
             {
                 if (!string.IsNullOrEmpty(card.FirstName))
                 {
-                    fsName += card.FirstName + " ";
+                    fullName += card.FirstName + " ";
                 }
                 if (!string.IsNullOrEmpty(card.MiddleName) && card.MiddleName != NA)
                 {
-                    fsName += card.MiddleName[0] + ". ";
+                    fullName += card.MiddleName[0] + ". ";
                 }
                 if (!string.IsNullOrEmpty(card.LastName))
                 {
-                    fsName += card.LastName;
+                    fullName += card.LastName;
                 }
             }
 
-            return fsName;
+            return fullName;
         }
 
         /// <summary>
@@ -50,9 +50,9 @@ namespace DalviVia.CE.App.Core
         {
             if (card == null)
                 return string.Empty;
-            string Address = string.Empty;
+            string address = string.Empty;
             // Assumes PostalCode is not null.
-            string postalCode = card.PostalCode.Trim(); ;
+            string postalCode = card.PostalCode.Trim();
 
             // "123456789" becomes "12345-6789". A six-character code such as "K1A0B1" becomes "K1A
             // 0B1".
@@ -64,11 +64,11 @@ namespace DalviVia.CE.App.Core
             {
                 postalCode = postalCode.Insert(3, " ");
             }
-            Address = string.IsNullOrEmpty(card.Address1) ? card.Address2 : card.Address1;
-            Address += Environment.NewLine;
-            Address += card.City + ", " + card.JurisdictionCode + ", " + postalCode;
+            address = string.IsNullOrEmpty(card.Address1) ? card.Address2 : card.Address1;
+            address += Environment.NewLine;
+            address += card.City + ", " + card.JurisdictionCode + ", " + postalCode;
 
-            return Address;
+            return address;
         }
 
         public static string GetDOB(this ICard card, IDateTimeFormatter formatter)

@@ -161,24 +161,24 @@ namespace DalviVia.CE.App.Core
             return this.Adapter.GetLastDataByNumber(cardId);
         }
 
-        public LicensesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code)
+        public LicensesDataSet.LicensesDataTable GetClientInfo(string cardNumber, string code)
         {
-            return this.LicensesListAdapter.GetDataByLicense(CardNumber, Code);
+            return this.LicensesListAdapter.GetDataByLicense(cardNumber, code);
         }
 
-        public void UpdateClientContact(string Number, string Code, string Phone, string Email)
+        public void UpdateClientContact(string number, string code, string phone, string email)
         {
-            this.LicensesListAdapter.UpdateClientContactData(Phone, Email, Number, Code);
+            this.LicensesListAdapter.UpdateClientContactData(phone, email, number, code);
         }
 
-        public void UpdateClientLastVisitDate(string Number, string Code, DateTime Date)
+        public void UpdateClientLastVisitDate(string number, string code, DateTime date)
         {
-            this.LicensesListAdapter.UpdateLastVisitDate(Date, Number, Code);
+            this.LicensesListAdapter.UpdateLastVisitDate(date, number, code);
         }
 
-        public void InsertNewClientInfo(string Number, string Code, DateTime Date)
+        public void InsertNewClientInfo(string number, string code, DateTime date)
         {
-            this.LicensesListAdapter.InsertQuery(Number, Code, Date);
+            this.LicensesListAdapter.InsertQuery(number, code, date);
         }
 
         /// <summary>

@@ -252,7 +252,7 @@ namespace DalviVia.CE.App.Core
 
         public string GetGroupNameByLicenceId(long id)
         {
-            return Convert.ToString((object)MembersAdapter.GetGroupNameByLicenseID(id) ?? string.Empty);
+            return Convert.ToString(MembersAdapter.GetGroupNameByLicenseID(id) ?? string.Empty);
         }
 
         public string GetMemberCommentByLicenseId(string licenseId)

@@ -24,13 +24,13 @@ namespace DalviVia.CE.App.Core
         LicensesDataSet.HistoryDataTable GetLast(string cardID, DateTime from, DateTime to);
         LicensesDataSet.HistoryDataTable GetLast(string cardID);
 
-        LicensesDataSet.LicensesDataTable GetClientInfo(string CardNumber, string Code);
+        LicensesDataSet.LicensesDataTable GetClientInfo(string cardNumber, string code);
 
-        void UpdateClientContact(string Number, string Code, string Phone, string Email);
+        void UpdateClientContact(string number, string code, string phone, string email);
 
-        void UpdateClientLastVisitDate(string Number, string Code, System.DateTime Date);
+        void UpdateClientLastVisitDate(string number, string code, System.DateTime date);
 
-        void InsertNewClientInfo(string Number, string Code, System.DateTime Date);
+        void InsertNewClientInfo(string number, string code, System.DateTime date);
 
         void Update(ICard card);
 

@@ -14,7 +14,7 @@ namespace DalviVia.CE.App.Core.Alerts
             get { return Database.AlertsListAdapter;  }
         }
 
-        public string Check(string FirstName, string LastName)
+        public string Check(string firstName, string lastName)
         {
             AlertCriteria criteria;
             try
@@ -30,16 +30,16 @@ namespace DalviVia.CE.App.Core.Alerts
             switch (criteria)
             {
                 case AlertCriteria.AnyCombination :
-                    return Adapter.AnyCombinationCheck(FirstName, LastName);
+                    return Adapter.AnyCombinationCheck(firstName, lastName);
 
                 case AlertCriteria.Strict:
-                    return Adapter.StrictCheck(FirstName, LastName); 
+                    return Adapter.StrictCheck(firstName, lastName); 
 
                 case AlertCriteria.FirstName:
-                    return Adapter.FirstNameCheck(FirstName); 
+                    return Adapter.FirstNameCheck(firstName); 
 
                 case AlertCriteria.LastName:
-                    return Adapter.LastNameCheck(LastName); 
+                    return Adapter.LastNameCheck(lastName); 
             }
 
             return null;

@@ -12,6 +12,6 @@ namespace DalviVia.CE.App.Core.Alerts
         /// <summary>
         /// Returns the adapter's match result, or null when the criteria fall through.
         /// </summary>
-        string Check(string FirstName, string LastName);
+        string Check(string firstName, string lastName);
     }
 }

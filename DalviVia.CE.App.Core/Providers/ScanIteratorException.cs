@@ -19,8 +19,8 @@ namespace DalviVia.CE.App.Core.Providers
 
         }
 
-        public ScanIteratorException(string message, Exception innerExeption)
-            : base(message, innerExeption)
+        public ScanIteratorException(string message, Exception innerException)
+            : base(message, innerException)
         {
 
         }

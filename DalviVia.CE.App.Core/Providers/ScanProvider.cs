@@ -14,7 +14,7 @@ namespace DalviVia.CE.App.Core.Providers
     {
         private const string parserID = "24EF4CCF3115";
         private readonly IScanner scanner;
-        private readonly Statistics stat;
+        private readonly Statistics statistics;
         private CardScan scan;
         private readonly List<CardScan> scans;
 
@@ -22,7 +22,7 @@ namespace DalviVia.CE.App.Core.Providers
         {
             this.HideScanInfo = false;
             this.scanner = scanner;
-            this.stat = new Statistics();
+            this.statistics = new Statistics();
             this.scans = new List<CardScan>();
         }
 
@@ -41,7 +41,7 @@ namespace DalviVia.CE.App.Core.Providers
             set { this.hideScanInfo = value; }
         }
         bool hideScanInfo;
-        const string abc = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+        const string Alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
         private bool IsAgeOK(int age)
         {
             return age >= this.Settings.ValidAge;
@@ -65,14 +65,14 @@ namespace DalviVia.CE.App.Core.Providers
             }
 
             DateTime birthDate = card.BirthDate.Value;
-            int ageFactor = refTime.Year - birthDate.Year;
+            int age = refTime.Year - birthDate.Year;
             // The birthday has not yet come this year, so one year is taken off.
-            if (birthDate.AddYears(ageFactor) > refTime)
+            if (birthDate.AddYears(age) > refTime)
             {
-                ageFactor = ageFactor - 1;
+                age = age - 1;
             }
 
-            return ageFactor;
+            return age;
         }
 
         public bool IsVirtualMode
@@ -93,51 +93,51 @@ namespace DalviVia.CE.App.Core.Providers
                     return false;
                 }
 
-                stat.TotalCounts++;
-                var physText = this.scanner.ReadExisting();
-                var idParsed = AG.CommonParser.Parse(physText);
-                var logicCard = idParsed.GetIdentityCardPresenter();
+                statistics.TotalCounts++;
+                var text = this.scanner.ReadExisting();
+                var parsed = AG.CommonParser.Parse(text);
+                var presenter = parsed.GetIdentityCardPresenter();
                 Card card = null;
                 // The parser did not recognise the text, so the raw text is trimmed and reduced to
                 // a short ID that is looked up among members.
-                if (logicCard == null)
+                if (presenter == null)
                 {
-                    var scanT1 = physText.Trim();
+                    var shortId = text.Trim();
                     // For 17 characters the ID is the 8 characters starting at index 5.
-                    if (scanT1.Length == 17)
-                        scanT1 = scanT1.Substring(5, 8);
-                    else if (scanT1.Length == 16){
+                    if (shortId.Length == 17)
+                        shortId = shortId.Substring(5, 8);
+                    else if (shortId.Length == 16){
                         int offset = -1;
                         try
                         {
-                           offset = int.Parse(scanT1.Substring(7,2),System.Globalization.NumberStyles.Integer );
+                           offset = int.Parse(shortId.Substring(7,2),System.Globalization.NumberStyles.Integer );
                         }
                         catch { }
                         if (offset > 0 && offset <= 26)
                         {
-                            scanT1 = abc[offset-1] + scanT1.Substring(9, 7);
+                            shortId = Alphabet[offset-1] + shortId.Substring(9, 7);
                         }
                     }
                     // From here on the stored scan text is the reduced ID, not the raw input.
-                    physText = scanT1;
-                    var sameLeise = Database.MembersAdapter.GetDataByDLID(scanT1);
+                    text = shortId;
+                    var members = Database.MembersAdapter.GetDataByDLID(shortId);
                     // When there is no member match the name stays empty. Otherwise the first
                     // match supplies the ID and full name.
-                    if (sameLeise.Count<1)
+                    if (members.Count<1)
                     {
-                        card = new Card(scanT1, "");
+                        card = new Card(shortId, "");
                     }
                     else
                     {
-                        card = new Card(sameLeise[0].DLID, sameLeise[0].FullName);
+                        card = new Card(members[0].DLID, members[0].FullName);
                     }
                     
                 }
                 else
                 {
-                    card = new Card(logicCard);
+                    card = new Card(presenter);
                 }
-                scan = new CardScan(card, DateTime.Now, physText);
+                scan = new CardScan(card, DateTime.Now, text);
                 // Drops the oldest scan so the list holds no more than 50.
                 if (scans.Count >= 50)
                 {
@@ -150,11 +150,11 @@ namespace DalviVia.CE.App.Core.Providers
                 {
                     if (IsAgeOK(scan.Card, scan.TimeStamp))
                     {
-                        stat.OKAgeCounts++;
+                        statistics.OKAgeCounts++;
                     }
                     else
                     {
-                        stat.FailAgeCounts++;
+                        statistics.FailAgeCounts++;
                     }
                 }
 
@@ -246,22 +246,22 @@ namespace DalviVia.CE.App.Core.Providers
                 return false;
             }
 
-            int idx = this.scans.IndexOf(this.scan);
+            int index = this.scans.IndexOf(this.scan);
             int max = this.scans.Count - 1;
 
-            if (idx == max)
+            if (index == max)
             {
                 HideScanInfo = true;
                 return HideScanInfo;
             }            
 
-            if (idx > max)
+            if (index > max)
             {
                 return false;
             }
 
             HideScanInfo = false;
-            this.scan = this.scans[idx + 1];
+            this.scan = this.scans[index + 1];
 
             return true;
         }
@@ -277,7 +277,7 @@ namespace DalviVia.CE.App.Core.Providers
 
         public IStatistics Statistics
         {
-            get { return this.stat; }
+            get { return this.statistics; }
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ namespace DalviVia.CE.App.Core.Globalization
 {
     using System;
 
-    public class StandartDateTimeFormatter : IDateTimeFormatter
+    public class StandardDateTimeFormatter : IDateTimeFormatter
     {
         public string Format(DateTime dateTime)
         {
@@ -12,6 +12,6 @@ namespace DalviVia.CE.App.Core.Globalization
 
     public static class DateTimeFormatters
     {
-        public static readonly IDateTimeFormatter Standart = new StandartDateTimeFormatter();
+        public static readonly IDateTimeFormatter Standard = new StandardDateTimeFormatter();
     }
 }
