@@ -79,16 +79,16 @@ namespace DalviVia.CE.App
 			}
 		}
 
-		private static void Register(Keys Key)
+		private static void Register(Keys key)
 		{
 			// The key code is used as the hotkey id too, so UnRegister must be passed the same
 			// key.
-			RegisterHotKey(_hotKeyMessageWindow.Hwnd, (int)Key, 0, (int)Key);
+			RegisterHotKey(_hotKeyMessageWindow.Hwnd, (int)key, 0, (int)key);
 		}
 
-		public static void UnRegister(Keys Key)
+		public static void UnRegister(Keys key)
 		{
-			UnregisterHotKey(_hotKeyMessageWindow.Hwnd, (int)Key);
+			UnregisterHotKey(_hotKeyMessageWindow.Hwnd, (int)key);
 		}
 
 		private sealed class HotKeyMessageWindow : MessageWindow
@@ -98,7 +98,7 @@ namespace DalviVia.CE.App
 				switch(msg.Msg)
 				{
 					case WM_HOTKEY:
-						int key = ((IntPtr)msg.WParam).ToInt32();
+						int key = msg.WParam.ToInt32();
 						Keys keys = (Keys)key;
 						OnKeyPressed(keys);
 						break;
@@ -328,14 +328,14 @@ namespace DalviVia.CE.App
 
 		private void HandleStartupSetting(Settings settings)
 		{
-			using(RegistryKey rkLm = Registry.LocalMachine.OpenSubKey("init", true))
+			using(RegistryKey initKey = Registry.LocalMachine.OpenSubKey("init", true))
 			{
-				if(rkLm != null)
+				if(initKey != null)
 				{
 					// The Launch105 value is always written: the app's own path when launch on
 					// startup is on, otherwise another executable.
 					string exePath = settings.OpenOnSystemStartup ? Data.Application.GetExePath() : @"\Windows\Startup1.exe";
-					rkLm.SetValue("Launch105", exePath);
+					initKey.SetValue("Launch105", exePath);
 				}
 			}
 		}

@@ -44,7 +44,7 @@ namespace Tests
 
         private DataTable Grid(Control window)
         {
-            return (DataTable)Ui.Find<DataGrid>(window, "dataGrid1").DataSource;
+            return (DataTable)Ui.Find<DataGrid>(window, "dataGridHistory").DataSource;
         }
 
         private void Filter(string text = null)
@@ -138,7 +138,7 @@ namespace Tests
         {
             Filter();
             Ui.Click(Ui.Find<Control>(_window, "buttonNext"));
-            var grid = Ui.Find<DataGrid>(_window, "dataGrid1");
+            var grid = Ui.Find<DataGrid>(_window, "dataGridHistory");
             var cell = grid.GetCellBounds(3, 0);
             Action press = () => Ui.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + cell.Height / 2, 0));
             press();

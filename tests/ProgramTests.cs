@@ -51,7 +51,7 @@ namespace Tests
 
             var window = new SettingsWindow(DataFolder.Application.ServiceLocator, main);
             window.Show();
-            Assert.Contains("Email Log", Ui.Find<TabControl>(window, "tabControl1").TabPages.Cast<TabPage>().Select(page => page.Text));
+            Assert.Contains("Email Log", Ui.Find<TabControl>(window, "tabControl").TabPages.Cast<TabPage>().Select(page => page.Text));
             Ui.Find<TextBox>(window, "txtEmails").Text = "door@example.com";
             Ui.Find<CheckBox>(window, "hideArrowsCheckBox").Checked = !hideArrows;
             Ui.Find<NumericUpDown>(window, "numericUpDownValidAge").Value = 19;

@@ -10,7 +10,7 @@ namespace DalviVia.CE.App.About
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.pictureBox1 = new System.Windows.Forms.PictureBox();
+			this.pictureBoxIcon = new System.Windows.Forms.PictureBox();
 			this.labelProductName = new System.Windows.Forms.Label();
 			this.labelVersionLabel = new System.Windows.Forms.Label();
 			this.labelLicenseInformation = new System.Windows.Forms.Label();
@@ -28,8 +28,8 @@ namespace DalviVia.CE.App.About
 			this.labelLicenseStatus = new System.Windows.Forms.Label();
 			this.labelVersion = new System.Windows.Forms.Label();
 			this.buttonOK = new DalviVia.CE.Windows.Controls.ImageTextButton();
-			this.panel1 = new System.Windows.Forms.Panel();
-			this.panel2 = new System.Windows.Forms.Panel();
+			this.panelLeft = new System.Windows.Forms.Panel();
+			this.panelRight = new System.Windows.Forms.Panel();
 			this.panelControl.SuspendLayout();
 			this.panelContent.SuspendLayout();
 			this.SuspendLayout();
@@ -37,8 +37,8 @@ namespace DalviVia.CE.App.About
 			// panelControl
 			// 
 			this.panelControl.Controls.Add(this.buttonOK);
-			this.panelControl.Controls.Add(this.panel2);
-			this.panelControl.Controls.Add(this.panel1);
+			this.panelControl.Controls.Add(this.panelRight);
+			this.panelControl.Controls.Add(this.panelLeft);
 			// 
 			// panelHeader
 			// 
@@ -49,7 +49,7 @@ namespace DalviVia.CE.App.About
 			this.panelContent.Controls.Add(this.labelLicenseKey);
 			this.panelContent.Controls.Add(this.labelLicenseStatus);
 			this.panelContent.Controls.Add(this.labelVersion);
-			this.panelContent.Controls.Add(this.pictureBox1);
+			this.panelContent.Controls.Add(this.pictureBoxIcon);
 			this.panelContent.Controls.Add(this.labelCopyright);
 			this.panelContent.Controls.Add(this.labelSupportInformation);
 			this.panelContent.Controls.Add(this.labelVersionLabel);
@@ -64,12 +64,12 @@ namespace DalviVia.CE.App.About
 			this.panelContent.Controls.Add(this.labelSupportTelLabel);
 			this.panelContent.Controls.Add(this.labelSupportEmailLabel);
 			// 
-			// pictureBox1
+			// pictureBoxIcon
 			// 
-			this.pictureBox1.Location = new System.Drawing.Point(3, 3);
-			this.pictureBox1.Name = "pictureBox1";
-			this.pictureBox1.Size = new System.Drawing.Size(32, 32);
-			this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+			this.pictureBoxIcon.Location = new System.Drawing.Point(3, 3);
+			this.pictureBoxIcon.Name = "pictureBoxIcon";
+			this.pictureBoxIcon.Size = new System.Drawing.Size(32, 32);
+			this.pictureBoxIcon.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 			// 
 			// labelProductName
 			// 
@@ -218,19 +218,19 @@ namespace DalviVia.CE.App.About
 			this.buttonOK.Text = "OK";
 			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
 			// 
-			// panel1
+			// panelLeft
 			// 
-			this.panel1.Dock = System.Windows.Forms.DockStyle.Left;
-			this.panel1.Location = new System.Drawing.Point(0, 0);
-			this.panel1.Name = "panel1";
-			this.panel1.Size = new System.Drawing.Size(70, 50);
+			this.panelLeft.Dock = System.Windows.Forms.DockStyle.Left;
+			this.panelLeft.Location = new System.Drawing.Point(0, 0);
+			this.panelLeft.Name = "panelLeft";
+			this.panelLeft.Size = new System.Drawing.Size(70, 50);
 			// 
-			// panel2
+			// panelRight
 			// 
-			this.panel2.Dock = System.Windows.Forms.DockStyle.Right;
-			this.panel2.Location = new System.Drawing.Point(150, 0);
-			this.panel2.Name = "panel2";
-			this.panel2.Size = new System.Drawing.Size(70, 50);
+			this.panelRight.Dock = System.Windows.Forms.DockStyle.Right;
+			this.panelRight.Location = new System.Drawing.Point(150, 0);
+			this.panelRight.Name = "panelRight";
+			this.panelRight.Size = new System.Drawing.Size(70, 50);
 			// 
 			// AboutWindow
 			// 

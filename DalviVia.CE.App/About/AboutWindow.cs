@@ -29,11 +29,11 @@ namespace DalviVia.CE.App.About
 		private Label labelVersion;
 		private Label labelLicenseStatus;
 		private Label labelLicenseKey;
-		private PictureBox pictureBox1;
+		private PictureBox pictureBoxIcon;
 
 		private ImageTextButton buttonOK;
-		private Panel panel2;
-		private Panel panel1;
+		private Panel panelRight;
+		private Panel panelLeft;
 
 		public AboutWindow(IServiceLocator serviceLocator, DalviVia.CE.Windows.Window next)
 			: base(serviceLocator, next)
@@ -42,7 +42,7 @@ namespace DalviVia.CE.App.About
 			// there and is null until then.
 			InitializeComponent();
 
-			pictureBox1.Image = Windows.Application.Icon.ToBitmap();
+			pictureBoxIcon.Image = Windows.Application.Icon.ToBitmap();
 
 			buttonOK.Image = Resources.apply_32;
 			buttonOK.DisableImage = Resources.apply_32;

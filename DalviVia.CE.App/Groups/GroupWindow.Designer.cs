@@ -5,7 +5,7 @@ namespace DalviVia.CE.App.Groups
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GroupWindow));
-			this.treeView1 = new System.Windows.Forms.TreeView();
+			this.treeViewGroups = new System.Windows.Forms.TreeView();
 			this.contextMenu1 = new System.Windows.Forms.ContextMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
@@ -18,7 +18,7 @@ namespace DalviVia.CE.App.Groups
 			this.panelExternalMember = new System.Windows.Forms.Panel();
 			this.buttonAdd = new System.Windows.Forms.Button();
 			this.buttonExternalMember = new DalviVia.CE.Windows.Controls.ImageTextButton();
-			this.label1 = new System.Windows.Forms.Label();
+			this.labelHint = new System.Windows.Forms.Label();
 			this.buttonOK = new DalviVia.CE.Windows.Controls.ImageTextButton();
 			this.buttonCancel = new DalviVia.CE.Windows.Controls.ImageTextButton();
 			this.buttonSync = new System.Windows.Forms.Button();
@@ -44,20 +44,20 @@ namespace DalviVia.CE.App.Groups
 			// 
 			// panelContent
 			// 
-			this.panelContent.Controls.Add(this.treeView1);
+			this.panelContent.Controls.Add(this.treeViewGroups);
 			this.panelContent.Controls.Add(this.panelExternalMember);
 			// 
-			// treeView1
+			// treeViewGroups
 			// 
-			this.treeView1.ContextMenu = this.contextMenu1;
-			this.treeView1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.treeView1.ImageIndex = 0;
-			this.treeView1.ImageList = this.imageList1;
-			this.treeView1.Location = new System.Drawing.Point(0, 60);
-			this.treeView1.Name = "treeView1";
-			this.treeView1.SelectedImageIndex = 0;
-			this.treeView1.Size = new System.Drawing.Size(220, 164);
-			this.treeView1.TabIndex = 0;
+			this.treeViewGroups.ContextMenu = this.contextMenu1;
+			this.treeViewGroups.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.treeViewGroups.ImageIndex = 0;
+			this.treeViewGroups.ImageList = this.imageList1;
+			this.treeViewGroups.Location = new System.Drawing.Point(0, 60);
+			this.treeViewGroups.Name = "treeViewGroups";
+			this.treeViewGroups.SelectedImageIndex = 0;
+			this.treeViewGroups.Size = new System.Drawing.Size(220, 164);
+			this.treeViewGroups.TabIndex = 0;
 			// 
 			// contextMenu1
 			// 
@@ -125,7 +125,7 @@ namespace DalviVia.CE.App.Groups
 			// 
 			this.panelExternalMember.Controls.Add(this.buttonAdd);
 			this.panelExternalMember.Controls.Add(this.buttonExternalMember);
-			this.panelExternalMember.Controls.Add(this.label1);
+			this.panelExternalMember.Controls.Add(this.labelHint);
 			this.panelExternalMember.Dock = System.Windows.Forms.DockStyle.Top;
 			this.panelExternalMember.Location = new System.Drawing.Point(0, 0);
 			this.panelExternalMember.Name = "panelExternalMember";
@@ -154,13 +154,13 @@ namespace DalviVia.CE.App.Groups
 			this.buttonExternalMember.Text = "Any text";
 			this.buttonExternalMember.Click += new System.EventHandler(this.ButtonExternalMemberClick);
 			// 
-			// label1
+			// labelHint
 			// 
-			this.label1.Dock = System.Windows.Forms.DockStyle.Top;
-			this.label1.Location = new System.Drawing.Point(0, 0);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(220, 30);
-			this.label1.Text = "Please select the group and press Add button";
+			this.labelHint.Dock = System.Windows.Forms.DockStyle.Top;
+			this.labelHint.Location = new System.Drawing.Point(0, 0);
+			this.labelHint.Name = "labelHint";
+			this.labelHint.Size = new System.Drawing.Size(220, 30);
+			this.labelHint.Text = "Please select the group and press Add button";
 			// 
 			// buttonOK
 			// 
@@ -205,7 +205,7 @@ namespace DalviVia.CE.App.Groups
 
 		}
 
-		private System.Windows.Forms.TreeView treeView1;
+		private System.Windows.Forms.TreeView treeViewGroups;
 		private DalviVia.CE.Windows.Controls.ImageButton imageButtonNewGroup;
 		private DalviVia.CE.Windows.Controls.ImageButton imageButtonDeleteGroup;
 		private System.Windows.Forms.ImageList imageList1;
@@ -216,7 +216,7 @@ namespace DalviVia.CE.App.Groups
 		private System.Windows.Forms.MenuItem menuItem2;
 		private DalviVia.CE.Windows.Controls.ImageButton imageButtonProperties;
 		private System.Windows.Forms.Panel panelExternalMember;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label labelHint;
 		private System.Windows.Forms.Button buttonAdd;
 		private DalviVia.CE.Windows.Controls.ImageTextButton buttonExternalMember;
 		private DalviVia.CE.Windows.Controls.ImageTextButton buttonOK;

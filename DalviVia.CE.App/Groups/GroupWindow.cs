@@ -37,9 +37,9 @@ namespace DalviVia.CE.App.Groups
 			// The sync button stays hidden unless something else makes it visible.
 			buttonSync.Visible = false;
 			InitButtons();
-			treeView1.AfterExpand += TreeView1AfterExpand;
-			treeView1.AfterCollapse += TreeView1AfterCollapse;
-			treeView1.AfterSelect += TreeView1AfterSelect;
+			treeViewGroups.AfterExpand += TreeView1AfterExpand;
+			treeViewGroups.AfterCollapse += TreeView1AfterCollapse;
+			treeViewGroups.AfterSelect += TreeView1AfterSelect;
 			LoadTree();
 		}
 
@@ -146,9 +146,9 @@ namespace DalviVia.CE.App.Groups
 		/// </summary>
 		private bool ContainsGroup(String groupName, GroupTreeNode excludeNode)
 		{
-			for (var i = 0; i < treeView1.Nodes.Count; i++)
+			for (var i = 0; i < treeViewGroups.Nodes.Count; i++)
 				{
-					var group = (GroupTreeNode) treeView1.Nodes[i];
+					var group = (GroupTreeNode) treeViewGroups.Nodes[i];
 					if (group != excludeNode && group.GroupName == groupName) return true;
 				}
 			return false;
@@ -161,7 +161,7 @@ namespace DalviVia.CE.App.Groups
 		/// </summary>
 		private IEnumerable<MemberTreeNode> ContainsMember(String memberDLID, MemberTreeNode excludeNode)
 		{
-			foreach (TreeNode groupNode in treeView1.Nodes)
+			foreach (TreeNode groupNode in treeViewGroups.Nodes)
 				for (var i = 0; i < groupNode.Nodes.Count; i++)
 				{
 					var node = (MemberTreeNode) groupNode.Nodes[i];
@@ -256,8 +256,8 @@ namespace DalviVia.CE.App.Groups
 
 			// ContainsMember yields lazily while walking the tree, so it is copied to a list
 			// before any of the matches are removed.
-			var eqMembers = ContainsMember(node.DLID, node).ToList();
-			if (eqMembers.Count > 0)
+			var sameMembers = ContainsMember(node.DLID, node).ToList();
+			if (sameMembers.Count > 0)
 				{
 					var msg = String.Format("Member with DL#{0} already exists.", node.DLID) +
 					          Environment.NewLine +
@@ -281,7 +281,7 @@ namespace DalviVia.CE.App.Groups
 					}
 					// Answering Yes drops every other node with the same DL#, in any group, so
 					// each license number appears once after the caller adds this node.
-					eqMembers.ForEach(mn => mn.Remove());
+					sameMembers.ForEach(mn => mn.Remove());
 				}
 			hasChanges = true;
 			return node;
@@ -319,7 +319,7 @@ namespace DalviVia.CE.App.Groups
 		private void LoadTree()
 		{
 			// Clearing first keeps a reload after sync from duplicating nodes.
-			treeView1.Nodes.Clear();
+			treeViewGroups.Nodes.Clear();
 			foreach (var group in Repository.Load())
 			{
 				var groupNode = GroupTreeNode.Create(group.Name);
@@ -328,7 +328,7 @@ namespace DalviVia.CE.App.Groups
 					var memberNode = MemberTreeNode.Create(member.Name, member.LicenseId, member.Comments, member.Time);
 					groupNode.Nodes.Add(memberNode);
 				}
-				treeView1.Nodes.Add(groupNode);
+				treeViewGroups.Nodes.Add(groupNode);
 			}
 		}
 
@@ -337,7 +337,7 @@ namespace DalviVia.CE.App.Groups
 			var groups = new List<IGroup>();
 			// Rebuilds the whole set of groups from the tree; the repository receives the full
 			// list every time, not a delta.
-			foreach (var node in treeView1.Nodes)
+			foreach (var node in treeViewGroups.Nodes)
 			{
 				var groupNode = (GroupTreeNode) node;
 				var group = new Group
@@ -407,14 +407,14 @@ namespace DalviVia.CE.App.Groups
 		{
 			var node = ShowGroupDialog(null, "Create group", "Please enter group name");
 			if (node == null) return;
-			treeView1.Nodes.Add(node);
+			treeViewGroups.Nodes.Add(node);
 			node.EnsureVisible();
-			treeView1.SelectedNode = node;
+			treeViewGroups.SelectedNode = node;
 		}
 
 		private void ImageButtonDeleteGroupClick(object sender, EventArgs e)
 		{
-			var node = treeView1.SelectedNode;
+			var node = treeViewGroups.SelectedNode;
 			if (node == null || !(node is GroupTreeNode)) return;
 			if (!ShowGroupDeleteDialog((GroupTreeNode) node)) return;
 			node.Remove();
@@ -423,7 +423,7 @@ namespace DalviVia.CE.App.Groups
 
 		private void ImageButtonNewMemberClick(object sender, EventArgs e)
 		{
-			var groupNode = treeView1.SelectedNode;
+			var groupNode = treeViewGroups.SelectedNode;
 			if (groupNode == null) return;
 			// With a member selected, the new member goes into that member's group.
 			if (!(groupNode is GroupTreeNode)) groupNode = groupNode.Parent;
@@ -431,12 +431,12 @@ namespace DalviVia.CE.App.Groups
 			if (memberNode == null) return;
 			groupNode.Nodes.Add(memberNode);
 			memberNode.EnsureVisible();
-			treeView1.SelectedNode = memberNode;
+			treeViewGroups.SelectedNode = memberNode;
 		}
 
 		private void ImageButtonDeleteMemberClick(object sender, EventArgs e)
 		{
-			var node = treeView1.SelectedNode;
+			var node = treeViewGroups.SelectedNode;
 			if (node == null || !(node is MemberTreeNode)) return;
 			if (!ShowMemberDeleteDialog((MemberTreeNode)node)) return;
 			node.Remove();
@@ -445,7 +445,7 @@ namespace DalviVia.CE.App.Groups
 
 		private void ImageButtonPropertiesClick(object sender, EventArgs e)
 		{
-			var node = treeView1.SelectedNode;
+			var node = treeViewGroups.SelectedNode;
 			if (node == null) return;
 			if (node is GroupTreeNode)
 			{
@@ -463,7 +463,7 @@ namespace DalviVia.CE.App.Groups
 		{
 			var member = ExternalMember;
 			if (member == null) return;
-			var node = treeView1.SelectedNode;
+			var node = treeViewGroups.SelectedNode;
 			if (node == null) return;
 			// Same rule as for new members: a selected member means its parent group.
 			if (!(node is GroupTreeNode)) node = node.Parent;
@@ -483,7 +483,7 @@ namespace DalviVia.CE.App.Groups
 			buttonExternalMember.Text = MemberTreeNode.ComposeText(newMember.MemberName, newMember.DLID);
 			node.Nodes.Add(newMember);
 			newMember.EnsureVisible();
-			treeView1.SelectedNode = newMember;
+			treeViewGroups.SelectedNode = newMember;
 		}
 
 		private void ButtonExternalMemberClick(object sender, EventArgs e)

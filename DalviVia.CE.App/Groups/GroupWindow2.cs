@@ -29,7 +29,7 @@ public class GroupWindow2 : LayoutWindow
     private ListBox2 listBoxMembers;
     private ImageTextButton buttonCancel;
     private System.Windows.Forms.Panel panelMembers;
-    private System.Windows.Forms.ImageList imageList1;
+    private System.Windows.Forms.ImageList imageListMembers;
     private ImageButton imageButtonGroupProperties;
     private System.Windows.Forms.Panel panelMembersHeader;
     private ImageButton imageButtonImport;
@@ -58,7 +58,7 @@ public class GroupWindow2 : LayoutWindow
         this.imageButtonNewGroup = new ImageButton();
         this.comboBoxGroups = new ComboBox2(this.components);
         this.listBoxMembers = new ListBox2();
-        this.imageList1 = new System.Windows.Forms.ImageList();
+        this.imageListMembers = new System.Windows.Forms.ImageList();
         this.buttonCancel = new ImageTextButton();
         this.panelMembers = new System.Windows.Forms.Panel();
         this.panelMembersHeader = new System.Windows.Forms.Panel();
@@ -147,15 +147,15 @@ public class GroupWindow2 : LayoutWindow
         // 
         this.listBoxMembers.BackgroundImage = null;
         this.listBoxMembers.Dock = System.Windows.Forms.DockStyle.Fill;
-        this.listBoxMembers.ImageList = this.imageList1;
+        this.listBoxMembers.ImageList = this.imageListMembers;
         this.listBoxMembers.Location = new System.Drawing.Point(0, 22);
         this.listBoxMembers.Name = "listBoxMembers";
         this.listBoxMembers.Size = new System.Drawing.Size(220, 202);
         this.listBoxMembers.TabIndex = 1;
         this.listBoxMembers.WrapText = false;
         this.listBoxMembers.SelectedIndexChanged += new System.EventHandler(this.listBoxMembers_SelectedIndexChanged);
-        this.imageList1.Images.Clear();
-        this.imageList1.Images.Add(((System.Drawing.Image)(resources.GetObject("resource"))));
+        this.imageListMembers.Images.Clear();
+        this.imageListMembers.Images.Add(((System.Drawing.Image)(resources.GetObject("resource"))));
         // 
         // buttonCancel
         // 

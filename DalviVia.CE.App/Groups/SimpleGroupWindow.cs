@@ -21,7 +21,7 @@ namespace DalviVia.CE.App.Groups
         IGroupMember Member { get; set; }
 
         private System.Windows.Forms.Panel panelExternalMember;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelHint;
         private Windows.Controls.ImageTextButton buttonOK;
         private Windows.Controls.ImageTextButton buttonCancel;
         private System.Windows.Forms.Label labelMemberLicenseId;
@@ -165,7 +165,7 @@ namespace DalviVia.CE.App.Groups
         private void InitializeComponent()
         {
             this.panelExternalMember = new System.Windows.Forms.Panel();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelHint = new System.Windows.Forms.Label();
             this.buttonOK = new DalviVia.CE.Windows.Controls.ImageTextButton();
             this.buttonCancel = new DalviVia.CE.Windows.Controls.ImageTextButton();
             this.labelMemberName = new System.Windows.Forms.Label();
@@ -201,21 +201,21 @@ namespace DalviVia.CE.App.Groups
             // 
             // panelExternalMember
             // 
-            this.panelExternalMember.Controls.Add(this.label1);
+            this.panelExternalMember.Controls.Add(this.labelHint);
             this.panelExternalMember.Dock = System.Windows.Forms.DockStyle.Top;
             this.panelExternalMember.Location = new System.Drawing.Point(0, 0);
             this.panelExternalMember.Name = "panelExternalMember";
             this.panelExternalMember.Size = new System.Drawing.Size(220, 20);
             this.panelExternalMember.Visible = false;
             // 
-            // label1
+            // labelHint
             // 
-            this.label1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.label1.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
-            this.label1.Location = new System.Drawing.Point(0, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(220, 28);
-            this.label1.Text = "Please select the group and press Add button";
+            this.labelHint.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelHint.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
+            this.labelHint.Location = new System.Drawing.Point(0, 0);
+            this.labelHint.Name = "labelHint";
+            this.labelHint.Size = new System.Drawing.Size(220, 28);
+            this.labelHint.Text = "Please select the group and press Add button";
             // 
             // buttonOK
             // 

@@ -95,9 +95,9 @@ namespace DalviVia.CE.App.History
                 if( currentRow.Table.Columns.Contains( columnName ) )
                     currentRow[ columnName ] = row[ i ];
             }
-            string dl = row.Number;
+            string licenseId = row.Number;
             // Each row costs two extra queries, one for the member and one for its group.
-            var group = GetGroupByLicenseId( dl );
+            var group = GetGroupByLicenseId( licenseId );
             // Without a member or group row, GroupName, DateAssigned and GroupComment stay unset.
             if( group != null )
             {

@@ -44,9 +44,9 @@ namespace DalviVia.CE.App.History
 
 		#region Designer Generated
 
-		private DataGrid dataGrid1;
+		private DataGrid dataGridHistory;
 
-		private BindingSource bindingSource1;
+		private BindingSource bindingSourceHistory;
 		private IContainer components;
 		private DataGridTableStyle styleHistory;
 		private DataGridTextBoxColumn colID;
@@ -92,8 +92,8 @@ namespace DalviVia.CE.App.History
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.bindingSource1 = new System.Windows.Forms.BindingSource(this.components);
-			this.dataGrid1 = new System.Windows.Forms.DataGrid();
+			this.bindingSourceHistory = new System.Windows.Forms.BindingSource(this.components);
+			this.dataGridHistory = new System.Windows.Forms.DataGrid();
 			this.contextMenuGrid = new System.Windows.Forms.ContextMenu();
 			this.menuItemGroup = new System.Windows.Forms.MenuItem();
 			this.menuItemComments = new System.Windows.Forms.MenuItem();
@@ -132,7 +132,7 @@ namespace DalviVia.CE.App.History
 			this.panelControl.SuspendLayout();
 			this.panelHeader.SuspendLayout();
 			this.panelContent.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(this.bindingSource1)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.bindingSourceHistory)).BeginInit();
 			this.panelNavigate.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -152,31 +152,31 @@ namespace DalviVia.CE.App.History
 			// 
 			// panelContent
 			// 
-			this.panelContent.Controls.Add(this.dataGrid1);
+			this.panelContent.Controls.Add(this.dataGridHistory);
 			this.panelContent.Controls.Add(this.panelNavigate);
 			this.panelContent.Location = new System.Drawing.Point(0, 31);
 			this.panelContent.Size = new System.Drawing.Size(256, 204);
 			// 
-			// bindingSource1
+			// bindingSourceHistory
 			// 
-			this.bindingSource1.DataSource = typeof(HistoryDataSet.HistoryDataTable);
+			this.bindingSourceHistory.DataSource = typeof(HistoryDataSet.HistoryDataTable);
 			// 
-			// dataGrid1
+			// dataGridHistory
 			// 
-			this.dataGrid1.BackgroundColor = System.Drawing.Color.FromArgb(128, 128, 128);
-			this.dataGrid1.ContextMenu = this.contextMenuGrid;
-			this.dataGrid1.DataSource = this.bindingSource1;
-			this.dataGrid1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.dataGrid1.Location = new System.Drawing.Point(0, 22);
-			this.dataGrid1.Name = "dataGrid1";
-			this.dataGrid1.RowHeadersVisible = false;
-			this.dataGrid1.Size = new System.Drawing.Size(256, 182);
-			this.dataGrid1.TabIndex = 1;
-			this.dataGrid1.TableStyles.Add(this.styleHistory);
-			this.dataGrid1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.dataGrid1_MouseUp);
-			this.dataGrid1.CurrentCellChanged += new System.EventHandler(this.dataGrid1_CurrentCellChanged);
-			this.dataGrid1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.dataGrid1_MouseDown);
-			this.dataGrid1.Click += new System.EventHandler(this.dataGrid1_Click);
+			this.dataGridHistory.BackgroundColor = System.Drawing.Color.FromArgb(128, 128, 128);
+			this.dataGridHistory.ContextMenu = this.contextMenuGrid;
+			this.dataGridHistory.DataSource = this.bindingSourceHistory;
+			this.dataGridHistory.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.dataGridHistory.Location = new System.Drawing.Point(0, 22);
+			this.dataGridHistory.Name = "dataGridHistory";
+			this.dataGridHistory.RowHeadersVisible = false;
+			this.dataGridHistory.Size = new System.Drawing.Size(256, 182);
+			this.dataGridHistory.TabIndex = 1;
+			this.dataGridHistory.TableStyles.Add(this.styleHistory);
+			this.dataGridHistory.MouseUp += new System.Windows.Forms.MouseEventHandler(this.dataGridHistory_MouseUp);
+			this.dataGridHistory.CurrentCellChanged += new System.EventHandler(this.dataGridHistory_CurrentCellChanged);
+			this.dataGridHistory.MouseDown += new System.Windows.Forms.MouseEventHandler(this.dataGridHistory_MouseDown);
+			this.dataGridHistory.Click += new System.EventHandler(this.dataGridHistory_Click);
 			// 
 			// contextMenuGrid
 			// 
@@ -503,7 +503,7 @@ namespace DalviVia.CE.App.History
 			this.panelControl.ResumeLayout(false);
 			this.panelHeader.ResumeLayout(false);
 			this.panelContent.ResumeLayout(false);
-			((System.ComponentModel.ISupportInitialize)(this.bindingSource1)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.bindingSourceHistory)).EndInit();
 			this.panelNavigate.ResumeLayout(false);
 			this.ResumeLayout(false);
 
@@ -595,7 +595,7 @@ namespace DalviVia.CE.App.History
                 // finally runs even when fetching throws, so the pager and the form are always
                 // re-enabled and the wait form never stays open. _count stays at its old value if
                 // GetCount failed.
-                dataGrid1.DataSource = GetViewDataTable();
+                dataGridHistory.DataSource = GetViewDataTable();
                 _count = GetCount();
             }
 			finally
@@ -846,7 +846,7 @@ namespace DalviVia.CE.App.History
         {
             try
             {
-                int rowIndex = dataGrid1.CurrentRowIndex;
+                int rowIndex = dataGridHistory.CurrentRowIndex;
                 if (rowIndex < 0 || rowIndex > FetchingCount) return;
                 // Reads the single row at the absolute offset _position + rowIndex, because the
                 // grid index is relative to the current page.
@@ -858,15 +858,15 @@ namespace DalviVia.CE.App.History
                     // Looks up the stored record by Number and an exact Time match, then edits the
                     // first result. The comment is saved and the grid is refreshed only when the
                     // dialog returns OK.
-                    var cachedGuids = HistoryRepository.HistoryAdapter.GetLastDataByNumberAndTimeConstraints(
+                    var rows = HistoryRepository.HistoryAdapter.GetLastDataByNumberAndTimeConstraints(
                         Convert.ToString(table.Rows[0]["Number"]), dateTime, dateTime);
-                    commentForm.Comments = cachedGuids[0].IsCommentsNull() ? null : cachedGuids[0].Comments;
+                    commentForm.Comments = rows[0].IsCommentsNull() ? null : rows[0].Comments;
                     commentForm.WindowState = FormWindowState.Maximized;
                     var dialogResult = commentForm.ShowDialog();
                     if (dialogResult == DialogResult.OK)
                     {
-                        cachedGuids[0].Comments = commentForm.Comments;
-                        if (Repository != null) HistoryRepository.HistoryAdapter.Update(cachedGuids[0]);
+                        rows[0].Comments = commentForm.Comments;
+                        if (Repository != null) HistoryRepository.HistoryAdapter.Update(rows[0]);
                         UpdateGrid();
                    }
                 }
@@ -882,7 +882,7 @@ namespace DalviVia.CE.App.History
         {
             try
             {
-                int rowIndex = dataGrid1.CurrentRowIndex;
+                int rowIndex = dataGridHistory.CurrentRowIndex;
                 if (rowIndex < 0 || rowIndex > _count) return;
                 DataTable table = GetViewDataTable(_position + rowIndex, 1);
                 if ((table == null) || (table.Rows.Count < 1)) return;
@@ -905,16 +905,16 @@ namespace DalviVia.CE.App.History
             }
         }
 
-        private void dataGrid1_Click(object sender, EventArgs e)
+        private void dataGridHistory_Click(object sender, EventArgs e)
         {
         }
 
         private bool ShowContextMenu { get; set; }
 
-        private void dataGrid1_MouseDown(object sender, MouseEventArgs e)
+        private void dataGridHistory_MouseDown(object sender, MouseEventArgs e)
         {
             Control ctrl = sender as Control;
-            DataGrid.HitTestInfo ht = dataGrid1.HitTest(e.X, e.Y);
+            DataGrid.HitTestInfo ht = dataGridHistory.HitTest(e.X, e.Y);
             // cbSize must equal the size of SHRGINFO. That is 20 bytes: four ints plus one 32-bit
             // handle on the device.
             SHRGINFO shrginfo = new SHRGINFO
@@ -928,8 +928,8 @@ namespace DalviVia.CE.App.History
 
             // 1000 is the tap-and-hold result. Only that result arms the menu, and MouseUp then
             // shows it, so a plain tap still selects a cell normally.
-            int nRet = SHRecognizeGesture(ref shrginfo);
-            if (nRet == 1000)
+            int result = SHRecognizeGesture(ref shrginfo);
+            if (result == 1000)
             {
                 ShowContextMenu = true;
             }
@@ -939,7 +939,7 @@ namespace DalviVia.CE.App.History
         /// Runs once per armed gesture. The flag is cleared first so a later plain tap cannot
         /// reopen the menu.
         /// </summary>
-        private void dataGrid1_MouseUp(object sender, MouseEventArgs e)
+        private void dataGridHistory_MouseUp(object sender, MouseEventArgs e)
         {
             if(ShowContextMenu)
             {
@@ -948,7 +948,7 @@ namespace DalviVia.CE.App.History
                 
                 try
                 {
-                    int rowIndex = dataGrid1.CurrentRowIndex;
+                    int rowIndex = dataGridHistory.CurrentRowIndex;
                     if (rowIndex < 0 || rowIndex > _count) return;
                     DataTable table = GetViewDataTable(_position + rowIndex, 1);
                     if ((table == null) || (table.Rows.Count < 1)) return;
@@ -977,12 +977,12 @@ namespace DalviVia.CE.App.History
                 }
 
 
-                contextMenuGrid.Show(dataGrid1, p);
+                contextMenuGrid.Show(dataGridHistory, p);
             }
             
         }
 
-        private void dataGrid1_CurrentCellChanged(object sender, EventArgs e)
+        private void dataGridHistory_CurrentCellChanged(object sender, EventArgs e)
         {
 
 
@@ -994,7 +994,7 @@ namespace DalviVia.CE.App.History
             {
                 using(ImageForm imageForm = new ImageForm())
                 {
-                    int rowIndex = dataGrid1.CurrentRowIndex;
+                    int rowIndex = dataGridHistory.CurrentRowIndex;
                     if (rowIndex < 0 || rowIndex > _count) return;
                     DataTable table = GetViewDataTable(_position + rowIndex, 1);
                     if ((table == null) || (table.Rows.Count < 1)) return;

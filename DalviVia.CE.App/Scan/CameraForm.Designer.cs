@@ -43,7 +43,7 @@ namespace DalviVia.CE.App.Scan
             this.button2 = new System.Windows.Forms.Button();
             this.button1 = new System.Windows.Forms.Button();
             this.buttonPreviewCapture = new System.Windows.Forms.Button();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelFlash = new System.Windows.Forms.Label();
             this.panelContent.SuspendLayout();
             this.panelCamera.SuspendLayout();
             this.panelControl.SuspendLayout();
@@ -90,7 +90,7 @@ namespace DalviVia.CE.App.Scan
             this.panelControl.Controls.Add(this.button2);
             this.panelControl.Controls.Add(this.button1);
             this.panelControl.Controls.Add(this.buttonPreviewCapture);
-            this.panelControl.Controls.Add(this.label2);
+            this.panelControl.Controls.Add(this.labelFlash);
             this.panelControl.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.panelControl.Enabled = false;
             this.panelControl.Location = new System.Drawing.Point(0, 162);
@@ -170,12 +170,12 @@ namespace DalviVia.CE.App.Scan
             this.buttonPreviewCapture.Text = "Capture";
             this.buttonPreviewCapture.Click += new System.EventHandler(this.buttonPreviewCapture_Click);
             // 
-            // label2
+            // labelFlash
             // 
-            this.label2.Location = new System.Drawing.Point(3, 5);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(41, 20);
-            this.label2.Text = "Flash:";
+            this.labelFlash.Location = new System.Drawing.Point(3, 5);
+            this.labelFlash.Name = "labelFlash";
+            this.labelFlash.Size = new System.Drawing.Size(41, 20);
+            this.labelFlash.Text = "Flash:";
             // 
             // CameraForm
             // 
@@ -204,7 +204,7 @@ namespace DalviVia.CE.App.Scan
         private System.Windows.Forms.RadioButton radioButtonFlashAuto;
         private System.Windows.Forms.RadioButton radioButtonFlashOff;
         private System.Windows.Forms.RadioButton radioButtonFlashOn;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelFlash;
         private System.Windows.Forms.Button buttonCamOK;
         private System.Windows.Forms.Button buttonCamClose;
         

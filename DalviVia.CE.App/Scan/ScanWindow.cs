@@ -748,17 +748,17 @@ namespace DalviVia.CE.App.Scan
             if (Repository != null)
             {
                 ICard card = scan.Card;
-                var dt = Repository.GetClientInfo(card.ID, card.JurisdictionCode);
-                if (dt != null && dt.Count > 0)
+                var clientInfo = Repository.GetClientInfo(card.ID, card.JurisdictionCode);
+                if (clientInfo != null && clientInfo.Count > 0)
                 {
-                    var row = dt[0];
+                    var row = clientInfo[0];
                     // A stored DBNull last-visit date becomes null, so a client with no recorded
                     // visit raises no multi-scan alert.
-                    scan.SetPropertyValue("LastScanTime", row[dt.LastVisitDateColumn].Equals(DBNull.Value) ? (DateTime?)null : row.LastVisitDate);
+                    scan.SetPropertyValue("LastScanTime", row[clientInfo.LastVisitDateColumn].Equals(DBNull.Value) ? (DateTime?)null : row.LastVisitDate);
 
                     Repository.UpdateClientLastVisitDate(card.ID, card.JurisdictionCode, card.Time);
-                    card.Phone = row[dt.PhoneColumn].Equals(DBNull.Value) ? string.Empty : row.Phone;
-                    card.Email = row[dt.EmailColumn].Equals(DBNull.Value) ? string.Empty : row.Email;
+                    card.Phone = row[clientInfo.PhoneColumn].Equals(DBNull.Value) ? string.Empty : row.Phone;
+                    card.Email = row[clientInfo.EmailColumn].Equals(DBNull.Value) ? string.Empty : row.Email;
                 }
                 else
                 {

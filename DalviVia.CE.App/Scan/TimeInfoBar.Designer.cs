@@ -29,7 +29,7 @@ namespace DalviVia.CE.App.Scan
         private void InitializeComponent()
         {
             this.panelTimerLabel = new System.Windows.Forms.Panel();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelTimer = new System.Windows.Forms.Label();
             this.panelTimer = new System.Windows.Forms.Panel();
             this.labelElapsedTime = new System.Windows.Forms.Label();
             this.panelTime = new System.Windows.Forms.Panel();
@@ -41,19 +41,19 @@ namespace DalviVia.CE.App.Scan
             // 
             // panelTimerLabel
             // 
-            this.panelTimerLabel.Controls.Add(this.label4);
+            this.panelTimerLabel.Controls.Add(this.labelTimer);
             this.panelTimerLabel.Dock = System.Windows.Forms.DockStyle.Left;
             this.panelTimerLabel.Location = new System.Drawing.Point(0, 0);
             this.panelTimerLabel.Name = "panelTimerLabel";
             this.panelTimerLabel.Size = new System.Drawing.Size(45, 37);
             // 
-            // label4
+            // labelTimer
             // 
-            this.label4.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.label4.Location = new System.Drawing.Point(0, 0);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(45, 37);
-            this.label4.Text = "Timer:";
+            this.labelTimer.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.labelTimer.Location = new System.Drawing.Point(0, 0);
+            this.labelTimer.Name = "labelTimer";
+            this.labelTimer.Size = new System.Drawing.Size(45, 37);
+            this.labelTimer.Text = "Timer:";
             // 
             // panelTimer
             // 
@@ -107,7 +107,7 @@ namespace DalviVia.CE.App.Scan
         private System.Windows.Forms.Panel panelTimerLabel;
         private System.Windows.Forms.Panel panelTimer;
         private System.Windows.Forms.Panel panelTime;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label labelTimer;
         private System.Windows.Forms.Label labelElapsedTime;
         private System.Windows.Forms.Label labelCurrentTime;
 

@@ -35,9 +35,9 @@ namespace DalviVia.CE.App.Scan
             labelCurrentTime.Text = DateTimeFormatter.Format(CurrentTime);
         }
 
-        private string GetElapsedTime(DateTime dateTime1, DateTime dateTime2)
+        private string GetElapsedTime(DateTime start, DateTime end)
         {
-            TimeSpan timeSpan = dateTime2 - dateTime1;
+            TimeSpan timeSpan = end - start;
             // Whole seconds only: the fraction is dropped before formatting.
             return new TimeSpan(timeSpan.Ticks - timeSpan.Ticks % TimeSpan.TicksPerSecond).ToString();
         }

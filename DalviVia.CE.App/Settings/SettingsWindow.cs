@@ -22,12 +22,12 @@ namespace DalviVia.CE.App
         private System.Windows.Forms.CheckBox checkBoxAlertListEnabled;
         private ImageTextButton buttonOK;
         private ImageTextButton buttonCancel;
-        private System.Windows.Forms.TabControl tabControl1;
+        private System.Windows.Forms.TabControl tabControl;
         private System.Windows.Forms.TabPage tabPageGeneral;
         private System.Windows.Forms.TabPage tabPageSecurity;
         private System.Windows.Forms.TabPage tabPageSync;
         private System.Windows.Forms.Button buttonOpenRawLogFolder;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelHours;
         private System.Windows.Forms.NumericUpDown numericUpDownMultiScanHours;
         private System.Windows.Forms.CheckBox checkBoxMultiScanEnabled;
         private System.Windows.Forms.CheckBox checkBoxOpenOnStartup;
@@ -40,29 +40,29 @@ namespace DalviVia.CE.App
         private System.Windows.Forms.CheckBox checkBoxEnableSecurity;
         private System.Windows.Forms.CheckBox checkBoxDisplayAddress;
         private System.Windows.Forms.TextBox textBoxSyncPort;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label labelServerPort;
         private System.Windows.Forms.TextBox textBoxSyncIpAddress;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelServerIpAddress;
         private System.Windows.Forms.TabPage tabEmailLog;
         private System.Windows.Forms.TextBox txtEmails;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label labelEmails;
         private System.Windows.Forms.TextBox txtCustomer;
-        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label labelCustomer;
         private System.Windows.Forms.TextBox txtSubject;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label labelSubject;
         private System.Windows.Forms.TextBox txtPassword;
-        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Label labelPassword;
         private System.Windows.Forms.Button btnVerify;
         private System.Windows.Forms.Label lblVerifyStatus;
         private System.Windows.Forms.CheckBox checkBoxDisplayID;
-        private Label label8;
+        private Label labelDays;
         private NumericUpDown numericUpDownClearLog;
         private CheckBox checkBoxClearLog;
-        private Label label10;
+        private Label labelClearLogNote;
         private TabPage tabPageLog;
         private CheckBox checkBoxDemographicInfoOnly;
         private NumericUpDown numericHideScanSeconds;
-        private Label label9;
+        private Label labelSeconds;
         private CheckBox checkBoxHideScan;
         private CheckBox hideArrowsCheckBox;
 
@@ -73,13 +73,13 @@ namespace DalviVia.CE.App
         {
             this.buttonOK = new ImageTextButton();
             this.buttonCancel = new ImageTextButton();
-            this.tabControl1 = new System.Windows.Forms.TabControl();
+            this.tabControl = new System.Windows.Forms.TabControl();
             this.tabPageGeneral = new System.Windows.Forms.TabPage();
             this.hideArrowsCheckBox = new System.Windows.Forms.CheckBox();
             this.checkBoxAlertListEnabled = new System.Windows.Forms.CheckBox();
             this.buttonOpenRawLogFolder = new System.Windows.Forms.Button();
-            this.label9 = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelSeconds = new System.Windows.Forms.Label();
+            this.labelHours = new System.Windows.Forms.Label();
             this.numericHideScanSeconds = new System.Windows.Forms.NumericUpDown();
             this.numericUpDownMultiScanHours = new System.Windows.Forms.NumericUpDown();
             this.checkBoxHideScan = new System.Windows.Forms.CheckBox();
@@ -92,8 +92,8 @@ namespace DalviVia.CE.App
             this.labelValidAge = new System.Windows.Forms.Label();
             this.numericUpDownValidAge = new System.Windows.Forms.NumericUpDown();
             this.tabPageLog = new System.Windows.Forms.TabPage();
-            this.label10 = new System.Windows.Forms.Label();
-            this.label8 = new System.Windows.Forms.Label();
+            this.labelClearLogNote = new System.Windows.Forms.Label();
+            this.labelDays = new System.Windows.Forms.Label();
             this.numericUpDownClearLog = new System.Windows.Forms.NumericUpDown();
             this.checkBoxClearLog = new System.Windows.Forms.CheckBox();
             this.tabPageSecurity = new System.Windows.Forms.TabPage();
@@ -103,23 +103,23 @@ namespace DalviVia.CE.App
             this.checkBoxDemographicInfoOnly = new System.Windows.Forms.CheckBox();
             this.tabPageSync = new System.Windows.Forms.TabPage();
             this.textBoxSyncPort = new System.Windows.Forms.TextBox();
-            this.label3 = new System.Windows.Forms.Label();
+            this.labelServerPort = new System.Windows.Forms.Label();
             this.textBoxSyncIpAddress = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelServerIpAddress = new System.Windows.Forms.Label();
             this.tabEmailLog = new System.Windows.Forms.TabPage();
             this.lblVerifyStatus = new System.Windows.Forms.Label();
             this.btnVerify = new System.Windows.Forms.Button();
             this.txtPassword = new System.Windows.Forms.TextBox();
-            this.label7 = new System.Windows.Forms.Label();
+            this.labelPassword = new System.Windows.Forms.Label();
             this.txtCustomer = new System.Windows.Forms.TextBox();
-            this.label6 = new System.Windows.Forms.Label();
+            this.labelCustomer = new System.Windows.Forms.Label();
             this.txtSubject = new System.Windows.Forms.TextBox();
-            this.label5 = new System.Windows.Forms.Label();
+            this.labelSubject = new System.Windows.Forms.Label();
             this.txtEmails = new System.Windows.Forms.TextBox();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelEmails = new System.Windows.Forms.Label();
             this.panelControl.SuspendLayout();
             this.panelContent.SuspendLayout();
-            this.tabControl1.SuspendLayout();
+            this.tabControl.SuspendLayout();
             this.tabPageGeneral.SuspendLayout();
             this.tabPageLog.SuspendLayout();
             this.tabPageSecurity.SuspendLayout();
@@ -142,7 +142,7 @@ namespace DalviVia.CE.App
             // panelContent
             // 
             this.panelContent.AutoScroll = true;
-            this.panelContent.Controls.Add(this.tabControl1);
+            this.panelContent.Controls.Add(this.tabControl);
             this.panelContent.Size = new System.Drawing.Size(233, 275);
             // 
             // buttonOK
@@ -167,27 +167,27 @@ namespace DalviVia.CE.App
             this.buttonCancel.Text = "Cancel";
             this.buttonCancel.Click += new System.EventHandler(this.ButtonCancelClick);
             // 
-            // tabControl1
+            // tabControl
             // 
-            this.tabControl1.Controls.Add(this.tabPageGeneral);
-            this.tabControl1.Controls.Add(this.tabPageLog);
-            this.tabControl1.Controls.Add(this.tabPageSecurity);
-            this.tabControl1.Controls.Add(this.tabPageSync);
-            this.tabControl1.Controls.Add(this.tabEmailLog);
-            this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tabControl1.Location = new System.Drawing.Point(0, 0);
-            this.tabControl1.Name = "tabControl1";
-            this.tabControl1.SelectedIndex = 0;
-            this.tabControl1.Size = new System.Drawing.Size(233, 275);
-            this.tabControl1.TabIndex = 24;
+            this.tabControl.Controls.Add(this.tabPageGeneral);
+            this.tabControl.Controls.Add(this.tabPageLog);
+            this.tabControl.Controls.Add(this.tabPageSecurity);
+            this.tabControl.Controls.Add(this.tabPageSync);
+            this.tabControl.Controls.Add(this.tabEmailLog);
+            this.tabControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabControl.Location = new System.Drawing.Point(0, 0);
+            this.tabControl.Name = "tabControl";
+            this.tabControl.SelectedIndex = 0;
+            this.tabControl.Size = new System.Drawing.Size(233, 275);
+            this.tabControl.TabIndex = 24;
             // 
             // tabPageGeneral
             // 
             this.tabPageGeneral.Controls.Add(this.hideArrowsCheckBox);
             this.tabPageGeneral.Controls.Add(this.checkBoxAlertListEnabled);
             this.tabPageGeneral.Controls.Add(this.buttonOpenRawLogFolder);
-            this.tabPageGeneral.Controls.Add(this.label9);
-            this.tabPageGeneral.Controls.Add(this.label1);
+            this.tabPageGeneral.Controls.Add(this.labelSeconds);
+            this.tabPageGeneral.Controls.Add(this.labelHours);
             this.tabPageGeneral.Controls.Add(this.numericHideScanSeconds);
             this.tabPageGeneral.Controls.Add(this.numericUpDownMultiScanHours);
             this.tabPageGeneral.Controls.Add(this.checkBoxHideScan);
@@ -232,19 +232,19 @@ namespace DalviVia.CE.App
             this.buttonOpenRawLogFolder.Text = "Open Folder";
             this.buttonOpenRawLogFolder.Click += new System.EventHandler(this.ButtonOpenRawLogFolderClick);
             // 
-            // label9
+            // labelSeconds
             // 
-            this.label9.Location = new System.Drawing.Point(173, 156);
-            this.label9.Name = "label9";
-            this.label9.Size = new System.Drawing.Size(56, 20);
-            this.label9.Text = "seconds";
+            this.labelSeconds.Location = new System.Drawing.Point(173, 156);
+            this.labelSeconds.Name = "labelSeconds";
+            this.labelSeconds.Size = new System.Drawing.Size(56, 20);
+            this.labelSeconds.Text = "seconds";
             // 
-            // label1
+            // labelHours
             // 
-            this.label1.Location = new System.Drawing.Point(172, 111);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(35, 20);
-            this.label1.Text = "hours";
+            this.labelHours.Location = new System.Drawing.Point(172, 111);
+            this.labelHours.Name = "labelHours";
+            this.labelHours.Size = new System.Drawing.Size(35, 20);
+            this.labelHours.Text = "hours";
             // 
             // numericHideScanSeconds
             // 
@@ -351,8 +351,8 @@ namespace DalviVia.CE.App
             // 
             // tabPageLog
             // 
-            this.tabPageLog.Controls.Add(this.label10);
-            this.tabPageLog.Controls.Add(this.label8);
+            this.tabPageLog.Controls.Add(this.labelClearLogNote);
+            this.tabPageLog.Controls.Add(this.labelDays);
             this.tabPageLog.Controls.Add(this.numericUpDownClearLog);
             this.tabPageLog.Controls.Add(this.checkBoxClearLog);
             this.tabPageLog.Location = new System.Drawing.Point(4, 25);
@@ -360,19 +360,19 @@ namespace DalviVia.CE.App
             this.tabPageLog.Size = new System.Drawing.Size(225, 246);
             this.tabPageLog.Text = "Log";
             // 
-            // label10
+            // labelClearLogNote
             // 
-            this.label10.Location = new System.Drawing.Point(4, 39);
-            this.label10.Name = "label10";
-            this.label10.Size = new System.Drawing.Size(218, 38);
-            this.label10.Text = "\"Clear log\" feature will not remove individuals from assigned Group.";
+            this.labelClearLogNote.Location = new System.Drawing.Point(4, 39);
+            this.labelClearLogNote.Name = "labelClearLogNote";
+            this.labelClearLogNote.Size = new System.Drawing.Size(218, 38);
+            this.labelClearLogNote.Text = "\"Clear log\" feature will not remove individuals from assigned Group.";
             // 
-            // label8
+            // labelDays
             // 
-            this.label8.Location = new System.Drawing.Point(212, 14);
-            this.label8.Name = "label8";
-            this.label8.Size = new System.Drawing.Size(35, 20);
-            this.label8.Text = "days";
+            this.labelDays.Location = new System.Drawing.Point(212, 14);
+            this.labelDays.Name = "labelDays";
+            this.labelDays.Size = new System.Drawing.Size(35, 20);
+            this.labelDays.Text = "days";
             // 
             // numericUpDownClearLog
             // 
@@ -443,9 +443,9 @@ namespace DalviVia.CE.App
             // tabPageSync
             // 
             this.tabPageSync.Controls.Add(this.textBoxSyncPort);
-            this.tabPageSync.Controls.Add(this.label3);
+            this.tabPageSync.Controls.Add(this.labelServerPort);
             this.tabPageSync.Controls.Add(this.textBoxSyncIpAddress);
-            this.tabPageSync.Controls.Add(this.label2);
+            this.tabPageSync.Controls.Add(this.labelServerIpAddress);
             this.tabPageSync.Location = new System.Drawing.Point(4, 25);
             this.tabPageSync.Name = "tabPageSync";
             this.tabPageSync.Size = new System.Drawing.Size(225, 246);
@@ -458,12 +458,12 @@ namespace DalviVia.CE.App
             this.textBoxSyncPort.Size = new System.Drawing.Size(100, 23);
             this.textBoxSyncPort.TabIndex = 3;
             // 
-            // label3
+            // labelServerPort
             // 
-            this.label3.Location = new System.Drawing.Point(8, 67);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(100, 20);
-            this.label3.Text = "Server port";
+            this.labelServerPort.Location = new System.Drawing.Point(8, 67);
+            this.labelServerPort.Name = "labelServerPort";
+            this.labelServerPort.Size = new System.Drawing.Size(100, 20);
+            this.labelServerPort.Text = "Server port";
             // 
             // textBoxSyncIpAddress
             // 
@@ -472,25 +472,25 @@ namespace DalviVia.CE.App
             this.textBoxSyncIpAddress.Size = new System.Drawing.Size(190, 23);
             this.textBoxSyncIpAddress.TabIndex = 1;
             // 
-            // label2
+            // labelServerIpAddress
             // 
-            this.label2.Location = new System.Drawing.Point(8, 9);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(151, 20);
-            this.label2.Text = "Server IP address";
+            this.labelServerIpAddress.Location = new System.Drawing.Point(8, 9);
+            this.labelServerIpAddress.Name = "labelServerIpAddress";
+            this.labelServerIpAddress.Size = new System.Drawing.Size(151, 20);
+            this.labelServerIpAddress.Text = "Server IP address";
             // 
             // tabEmailLog
             // 
             this.tabEmailLog.Controls.Add(this.lblVerifyStatus);
             this.tabEmailLog.Controls.Add(this.btnVerify);
             this.tabEmailLog.Controls.Add(this.txtPassword);
-            this.tabEmailLog.Controls.Add(this.label7);
+            this.tabEmailLog.Controls.Add(this.labelPassword);
             this.tabEmailLog.Controls.Add(this.txtCustomer);
-            this.tabEmailLog.Controls.Add(this.label6);
+            this.tabEmailLog.Controls.Add(this.labelCustomer);
             this.tabEmailLog.Controls.Add(this.txtSubject);
-            this.tabEmailLog.Controls.Add(this.label5);
+            this.tabEmailLog.Controls.Add(this.labelSubject);
             this.tabEmailLog.Controls.Add(this.txtEmails);
-            this.tabEmailLog.Controls.Add(this.label4);
+            this.tabEmailLog.Controls.Add(this.labelEmails);
             this.tabEmailLog.Location = new System.Drawing.Point(4, 25);
             this.tabEmailLog.Name = "tabEmailLog";
             this.tabEmailLog.Size = new System.Drawing.Size(225, 246);
@@ -524,12 +524,12 @@ namespace DalviVia.CE.App
             this.txtPassword.Size = new System.Drawing.Size(147, 23);
             this.txtPassword.TabIndex = 10;
             // 
-            // label7
+            // labelPassword
             // 
-            this.label7.Location = new System.Drawing.Point(3, 103);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(69, 20);
-            this.label7.Text = "Password:";
+            this.labelPassword.Location = new System.Drawing.Point(3, 103);
+            this.labelPassword.Name = "labelPassword";
+            this.labelPassword.Size = new System.Drawing.Size(69, 20);
+            this.labelPassword.Text = "Password:";
             // 
             // txtCustomer
             // 
@@ -539,12 +539,12 @@ namespace DalviVia.CE.App
             this.txtCustomer.Size = new System.Drawing.Size(147, 23);
             this.txtCustomer.TabIndex = 5;
             // 
-            // label6
+            // labelCustomer
             // 
-            this.label6.Location = new System.Drawing.Point(3, 71);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(69, 20);
-            this.label6.Text = "Customer:";
+            this.labelCustomer.Location = new System.Drawing.Point(3, 71);
+            this.labelCustomer.Name = "labelCustomer";
+            this.labelCustomer.Size = new System.Drawing.Size(69, 20);
+            this.labelCustomer.Text = "Customer:";
             // 
             // txtSubject
             // 
@@ -553,12 +553,12 @@ namespace DalviVia.CE.App
             this.txtSubject.Size = new System.Drawing.Size(147, 23);
             this.txtSubject.TabIndex = 3;
             // 
-            // label5
+            // labelSubject
             // 
-            this.label5.Location = new System.Drawing.Point(3, 45);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(60, 20);
-            this.label5.Text = "Subject:";
+            this.labelSubject.Location = new System.Drawing.Point(3, 45);
+            this.labelSubject.Name = "labelSubject";
+            this.labelSubject.Size = new System.Drawing.Size(60, 20);
+            this.labelSubject.Text = "Subject:";
             // 
             // txtEmails
             // 
@@ -567,12 +567,12 @@ namespace DalviVia.CE.App
             this.txtEmails.Size = new System.Drawing.Size(147, 23);
             this.txtEmails.TabIndex = 1;
             // 
-            // label4
+            // labelEmails
             // 
-            this.label4.Location = new System.Drawing.Point(3, 13);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(60, 20);
-            this.label4.Text = "Emails:";
+            this.labelEmails.Location = new System.Drawing.Point(3, 13);
+            this.labelEmails.Name = "labelEmails";
+            this.labelEmails.Size = new System.Drawing.Size(60, 20);
+            this.labelEmails.Text = "Emails:";
             // 
             // SettingsWindow
             // 
@@ -581,7 +581,7 @@ namespace DalviVia.CE.App
             this.Size = new System.Drawing.Size(233, 347);
             this.panelControl.ResumeLayout(false);
             this.panelContent.ResumeLayout(false);
-            this.tabControl1.ResumeLayout(false);
+            this.tabControl.ResumeLayout(false);
             this.tabPageGeneral.ResumeLayout(false);
             this.tabPageLog.ResumeLayout(false);
             this.tabPageSecurity.ResumeLayout(false);
@@ -613,8 +613,8 @@ namespace DalviVia.CE.App
             {
                 // The tab was just added by InitializeComponent, so IndexOf finds it here and
                 // RemoveAt gets a valid index.
-                int i = this.tabControl1.TabPages.IndexOf(this.tabEmailLog);
-                this.tabControl1.TabPages.RemoveAt(i);
+                int i = this.tabControl.TabPages.IndexOf(this.tabEmailLog);
+                this.tabControl.TabPages.RemoveAt(i);
             }
 
             bool isPlus = false;
@@ -636,14 +636,14 @@ namespace DalviVia.CE.App
 
             if (!isPlus)
             {
-                int i = this.tabControl1.TabPages.IndexOf(this.tabPageSecurity);
-                this.tabControl1.TabPages.RemoveAt(i);
+                int i = this.tabControl.TabPages.IndexOf(this.tabPageSecurity);
+                this.tabControl.TabPages.RemoveAt(i);
             }
 
             // The sync tab is always removed, yet its text boxes still take part in loading,
             // validation and saving.
-            int tabsyncIndex = this.tabControl1.TabPages.IndexOf(this.tabPageSync);
-            this.tabControl1.TabPages.RemoveAt(tabsyncIndex);
+            int tabsyncIndex = this.tabControl.TabPages.IndexOf(this.tabPageSync);
+            this.tabControl.TabPages.RemoveAt(tabsyncIndex);
 
             this.checkBoxOpenOnStartup.Text = this.checkBoxOpenOnStartup.Text.Replace("[ProductName]", ProductInfo.ProductFamily);
 
@@ -658,16 +658,16 @@ namespace DalviVia.CE.App
             // IndexOf returns -1 when the tab is already gone, for example after the removal
             // above, so the guard keeps RemoveAt from being called with -1. With the e-mail log
             // feature on, the tab stays.
-            int tabEmailIndex = this.tabControl1.TabPages.IndexOf(this.tabEmailLog);
+            int tabEmailIndex = this.tabControl.TabPages.IndexOf(this.tabEmailLog);
             if (tabEmailIndex >= 0 && !config.UseEMailLogFeature)
             {
-                this.tabControl1.TabPages.RemoveAt(tabEmailIndex);
+                this.tabControl.TabPages.RemoveAt(tabEmailIndex);
             }
 
             this.LoadSettings();
 
             // Tabs were removed above, so select the first remaining page explicitly.
-            this.tabControl1.SelectedIndex = 0;
+            this.tabControl.SelectedIndex = 0;
         }
 
         /// <summary>
