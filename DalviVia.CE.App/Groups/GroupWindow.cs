@@ -37,9 +37,9 @@ namespace DalviVia.CE.App.Groups
 			// The sync button stays hidden unless something else makes it visible.
 			buttonSync.Visible = false;
 			InitButtons();
-			treeViewGroups.AfterExpand += TreeView1AfterExpand;
-			treeViewGroups.AfterCollapse += TreeView1AfterCollapse;
-			treeViewGroups.AfterSelect += TreeView1AfterSelect;
+			treeViewGroups.AfterExpand += TreeViewGroupsAfterExpand;
+			treeViewGroups.AfterCollapse += TreeViewGroupsAfterCollapse;
+			treeViewGroups.AfterSelect += TreeViewGroupsAfterSelect;
 			LoadTree();
 		}
 
@@ -383,7 +383,7 @@ namespace DalviVia.CE.App.Groups
 			Close();
 		}
 
-		private void TreeView1AfterSelect(object sender, TreeViewEventArgs e)
+		private void TreeViewGroupsAfterSelect(object sender, TreeViewEventArgs e)
 		{
 			var node = e.Node;
 			imageButtonNewGroup.Enabled = true;
@@ -393,12 +393,12 @@ namespace DalviVia.CE.App.Groups
 			imageButtonProperties.Enabled = node != null;
 		}
 
-		private void TreeView1AfterCollapse(object sender, TreeViewEventArgs e)
+		private void TreeViewGroupsAfterCollapse(object sender, TreeViewEventArgs e)
 		{
 			ProcessToggle(e.Node);
 		}
 
-		private void TreeView1AfterExpand(object sender, TreeViewEventArgs e)
+		private void TreeViewGroupsAfterExpand(object sender, TreeViewEventArgs e)
 		{
 			ProcessToggle(e.Node);
 		}

@@ -642,8 +642,8 @@ namespace DalviVia.CE.App
 
             // The sync tab is always removed, yet its text boxes still take part in loading,
             // validation and saving.
-            int tabsyncIndex = this.tabControl.TabPages.IndexOf(this.tabPageSync);
-            this.tabControl.TabPages.RemoveAt(tabsyncIndex);
+            int tabSyncIndex = this.tabControl.TabPages.IndexOf(this.tabPageSync);
+            this.tabControl.TabPages.RemoveAt(tabSyncIndex);
 
             this.checkBoxOpenOnStartup.Text = this.checkBoxOpenOnStartup.Text.Replace("[ProductName]", ProductInfo.ProductFamily);
 
